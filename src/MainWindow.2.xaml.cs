@@ -1,0 +1,775 @@
+using System.Collections.Generic;
+using System.Windows.Media.Animation;
+using System.Windows;
+using System.Windows.Threading;
+using MFPadmin;
+using MelmeNex.Dialogs;
+using MelmeNex.Properties;
+using System.Windows.Controls;
+using MelmeNex.Controls;
+
+namespace MelmeNex
+{
+    public partial class MainWindow : Window
+    {
+        /// <summary>
+        /// Builds the fourth-level list of presets for one preset type. The button's dataTextStr
+        /// picks the type (COPY, SCAN, ARCHIVE, LONGSCAN), and dataTextStr2 picks the mode (NEW,
+        /// EDIT, DELETE, SET_DEFAULT). Each row copies both tags, so the row's handlers can read
+        /// the type and mode back from it.
+        /// </summary>
+        private void OnEditPresetTypeSelected(object sender, System.Windows.RoutedEventArgs e)
+        {
+            menu4 = new ListMenuView("PRESETS");
+            var thisMenu = menu4 as ListMenuView;
+
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu3);
+
+            List<Preset> lpreset = new List<Preset>();
+            var thisbutton = GetMenuSelectionFromButton(sender);
+            PresetType preType = PresetType.COPY_PRESET;
+            string stringParam = MelmeNex.Properties.Resources.CopyPresetsString;
+            bool deleteStrip = false;
+
+            // thisbutton is dereferenced here, before the null check below.
+            if (thisbutton.dataTextStr2 == "DELETE")
+            {
+                deleteStrip = true;
+            }
+
+            if (thisbutton != null)
+            {
+                switch (thisbutton.dataTextStr)
+                {
+                    case "COPY":
+                        preType = PresetType.COPY_PRESET;
+                        stringParam = MelmeNex.Properties.Resources.CopyPresetsString;
+                        break;
+                    case "SCAN":
+                        preType = PresetType.SCAN_PRESET;
+                        stringParam = MelmeNex.Properties.Resources.ScanPresetsString;
+                        break;
+                    case "ARCHIVE":
+                        preType = PresetType.COPY_AND_ARCHIVE_PRESET;
+                        stringParam = MelmeNex.Properties.Resources.CopyandArchivePresetsString;
+                        break;
+                    case "LONGSCAN":
+                        preType = PresetType.LONG_SCAN_PRESET;
+                        stringParam = MelmeNex.Properties.Resources.LongScanPresetsString;
+                        break;
+                }
+            }
+
+            // Holds a single space unless the mode is SET_DEFAULT. It is only compared against
+            // preset names in SET_DEFAULT mode.
+            string defaultPresetName = " ";
+            switch (thisbutton.dataTextStr2)
+            {
+
+                case "NEW":
+                    thisMenu.title.Text = MelmeNex.Properties.Resources.CreateNewPresetFromString;
+                    break;
+                case "EDIT":
+                    thisMenu.title.Text = MelmeNex.Properties.Resources.EditPresetString;
+                    break;
+                case "DELETE":
+                    thisMenu.title.Text = MelmeNex.Properties.Resources.DeleteUserPresetString;
+                    break;
+                case "SET_DEFAULT":
+                    thisMenu.title.Text = MelmeNex.Properties.Resources.SetDefaultPresetString;
+                    switch (preType)
+                    {
+                        case PresetType.SCAN_PRESET:
+                            defaultPresetName = pApp.appSettings.defaultPresetNameSCAN;
+                            break;
+                        case PresetType.COPY_PRESET:
+                            defaultPresetName = pApp.appSettings.defaultPresetNameCOPY;
+                            break;
+                        case PresetType.COPY_AND_ARCHIVE_PRESET:
+                            defaultPresetName = pApp.appSettings.defaultPresetNameCopyArchive;
+                            break;
+                        case PresetType.LONG_SCAN_PRESET:
+                            defaultPresetName = pApp.appSettings.defaultLongScanPresetName;
+                            break;
+
+                    }
+                    break;
+            }
+
+            // Fills lpreset in place with every preset of the chosen type, at admin level.
+            pApp.presets.GetPresetsAdmin(lpreset, preType);
+
+            // Factory presets are left out of the delete list, so the only way to delete is from a
+            // user or global preset. In every other mode all presets of the type are listed.
+            foreach (var thispre in lpreset)
+            {
+                if (!(thispre.level == PresetLevel.FACTORY_PRESET && deleteStrip == true))
+                {
+                    var thisMS = new MenuSelection();
+                    thisMS.title.Text = thispre.PresetName;
+                    thisMS.dataTextStr = thisbutton.dataTextStr;
+                    thisMS.dataTextStr2 = thisbutton.dataTextStr2;
+                    thisMS.OnwardArrow.Visibility = Visibility.Visible;
+                    thisMS.dataTextStr = thisbutton.dataTextStr;
+                    // Each row gets OnStackItemSelected plus one mode handler, so the two run in
+                    // the order they were attached on every click. NEW attaches no mode handler,
+                    // so its rows only take part in stack selection.
+                    thisMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+                    if (thisbutton.dataTextStr2 == "DELETE")
+                    {
+                        thisMS.hitButton.Click += new RoutedEventHandler(OnDeletePreset);
+                    }
+                    if (thisbutton.dataTextStr2 == "EDIT")
+                    {
+                        thisMS.hitButton.Click += new RoutedEventHandler(OnEditPreset);
+                    }
+                    if (thisbutton.dataTextStr2 == "SET_DEFAULT")
+                    {
+                        // Marks the current default by name. If the stored default is null or
+                        // names a preset that is gone, no row is marked.
+                        if (defaultPresetName == thispre.PresetName)
+                        {
+                            thisMS.selected = true;
+                        }
+                        // Choosing a default stays on this screen, so the row has no onward arrow.
+                        thisMS.OnwardArrow.Visibility = Visibility.Hidden;
+
+                        thisMS.hitButton.Click += new RoutedEventHandler(OnChangeDefaultPreset);
+                    }
+                    thisMenu.scrollerPanel.Children.Add(thisMS);
+                }
+            }
+
+            // Rows are only ever added in the loop above, so a count of zero means no preset of
+            // this type passed the filter. For example, a delete list of a type that has only
+            // factory presets gets the "no presets" text instead of an empty panel.
+            if (thisMenu.scrollerPanel.Children.Count == 0)
+            {
+                var TBlock = new MenuTextBlock();
+                TBlock.TBlock.Text = MelmeNex.Properties.Resources.NoPresetsString;
+                thisMenu.scrollerPanel.Children.Add(TBlock);
+            }
+
+            SlideLeft(menu4);
+        }
+
+        /// <summary>
+        /// Stores the clicked row's title as the default name for its type. Defaults are held by
+        /// name, so renaming a preset stops it matching the stored default.
+        /// </summary>
+        private void OnChangeDefaultPreset(object sender, RoutedEventArgs e)
+        {
+            var thisButton = GetMenuSelectionFromButton(sender);
+
+            // An unknown type tag falls through, and no default is changed.
+            switch (thisButton.dataTextStr)
+            {
+                case "SCAN":
+                    pApp.appSettings.defaultPresetNameSCAN = thisButton.title.Text;
+                    break;
+                case "COPY":
+                    pApp.appSettings.defaultPresetNameCOPY = thisButton.title.Text;
+                    break;
+                case "ARCHIVE":
+                    pApp.appSettings.defaultPresetNameCopyArchive = thisButton.title.Text;
+                    break;
+                case "LONGSCAN":
+                    pApp.appSettings.defaultLongScanPresetName = thisButton.title.Text;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Loads the clicked preset into settingsViewData by name and type, then opens the edit
+        /// screen. The load has to come first, because OnPresetToEditSelected reads
+        /// currentEditPreset straight away.
+        /// </summary>
+        private void OnEditPreset(object sender, RoutedEventArgs e)
+        {
+            PresetType pretype = PresetType.COPY_PRESET;
+            var thisbutton = GetMenuSelectionFromButton(sender);
+            string stringParam = MelmeNex.Properties.Resources.CopyPresetsString;
+
+            if (thisbutton != null)
+            {
+                switch (thisbutton.dataTextStr)
+                {
+                    case "COPY":
+                        pretype = PresetType.COPY_PRESET;
+                        break;
+                    case "SCAN":
+                        pretype = PresetType.SCAN_PRESET;
+                        break;
+                    case "ARCHIVE":
+                        pretype = PresetType.COPY_AND_ARCHIVE_PRESET;
+                        break;
+                    case "LONGSCAN":
+                        pretype = PresetType.LONG_SCAN_PRESET;
+                        break;
+                }
+            }
+
+            // If no preset matches the name and type, what gets passed on depends on
+            // GetPresetAdmin. The edit screen then dereferences currentEditPreset.
+            settingsViewData.OnChangePreset(pApp.GetPresetAdmin(thisbutton.title.Text, pretype));
+
+            OnPresetToEditSelected(sender, null);
+        }
+
+        /// <summary>
+        /// Builds the fifth-level edit screen for settingsViewData.currentEditPreset. The preset
+        /// must be set before this runs.
+        /// </summary>
+        private void OnPresetToEditSelected(object sender, System.Windows.RoutedEventArgs e)
+        {
+            menu5 = new ListMenyViewEditPreset("PRESETS");
+            var thisMenu = menu5 as ListMenyViewEditPreset;
+
+            var thisbutton = GetMenuSelectionFromButton(sender);
+
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu4);
+
+            if (settingsViewData.currentEditPreset.level == PresetLevel.FACTORY_PRESET)
+            {
+                thisMenu.title.Text = MelmeNex.Properties.Resources.EditFactoryPresetString;
+            }
+            else
+            {
+                thisMenu.title.Text = MelmeNex.Properties.Resources.EditUserPresetString;
+            }
+
+            var isFavourite = new MenuSelectionSwitch();
+            isFavourite.SetTitleText(MelmeNex.Properties.Resources.FavouritesString + ": ", MaxSwitchTextSize, true, true);
+            isFavourite.hitButton.Click += new RoutedEventHandler(OnIsFavourite);
+            if (settingsViewData.currentEditPreset.isFavorite)
+            {
+                isFavourite.SetSwitch(true);
+            }
+            else
+            {
+                isFavourite.SetSwitch(false);
+            }
+            thisMenu.scrollerPanel.Children.Add(isFavourite);
+
+            // The isFavourite variable is reused here for the Display switch, which is a separate
+            // control.
+            isFavourite = new MenuSelectionSwitch();
+            isFavourite.SetTitleText(MelmeNex.Properties.Resources.DisplayString + ": ", MaxSwitchTextSize, true, true);
+            isFavourite.hitButton.Click += new RoutedEventHandler(OnSetPresetDisplayed);
+            bool value = false;
+            if(settingsViewData.currentEditPreset.presetDisplayed)
+            {
+                value = true;
+            }
+            isFavourite.SetSwitch(value);
+            thisMenu.scrollerPanel.Children.Add(isFavourite);
+
+            var globalUserPreset = new MenuSelection();
+            globalUserPreset.OnwardArrow.Visibility = Visibility.Visible;
+            globalUserPreset.hitButton.Click += new RoutedEventHandler(OnGlobalUser);
+            globalUserPreset.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+
+            // The visibility and text of the global/user row come from bindings to
+            // settingsViewData, so they follow level changes made on the next screen.
+            BindUserControlVisability(globalUserPreset, "globalUserVis");        
+            BindTextBlock(globalUserPreset.title, "globalUserString");               
+            thisMenu.scrollerPanel.Children.Add(globalUserPreset);
+
+            if (settingsViewData.currentEditPreset.level != PresetLevel.FACTORY_PRESET &&
+                settingsViewData.currentEditPreset.type != PresetType.LONG_SCAN_PRESET)
+            {
+                var quality = new MenuSelection();
+                quality.title.Text = MelmeNex.Properties.Resources.QualityString + ": ";
+                BindTextBlock(quality.title2, "presetQualityString");
+            }
+
+            BindTextBlock(thisMenu.ScrollerTitle.title, "editPresetName");
+
+
+            // Same type-to-default lookup as in the list screen. The note below is shown only when
+            // the names match exactly.
+            string defaultPresetName = " ";
+            switch (settingsViewData.currentEditPreset.type)
+            {
+                case PresetType.SCAN_PRESET:
+                    defaultPresetName = pApp.appSettings.defaultPresetNameSCAN;
+                    break;
+                case PresetType.COPY_PRESET:
+                    defaultPresetName = pApp.appSettings.defaultPresetNameCOPY;
+                    break;
+                case PresetType.COPY_AND_ARCHIVE_PRESET:
+                    defaultPresetName = pApp.appSettings.defaultPresetNameCopyArchive;
+                    break;
+                case PresetType.LONG_SCAN_PRESET:
+                    defaultPresetName = pApp.appSettings.defaultLongScanPresetName;
+                    break;
+            }
+
+            if(defaultPresetName == settingsViewData.currentEditPreset.PresetName)
+            {
+                var thisTB = new MenuTextBlock();
+                thisTB.TBlock.FontSize = 18.0;
+                thisTB.TBlock.Text = MelmeNex.Properties.Resources.ThisisthedefaultPresetString;
+                thisMenu.scrollerPanel.Children.Add(thisTB);
+            }
+
+            SlideLeft(menu5);
+        }
+
+        /// <summary>
+        /// Sixth-level picker for the preset level. The marked row follows the current level:
+        /// USER_PRESET marks User, and any other level marks Global.
+        /// </summary>
+        private void OnGlobalUser(object sender, RoutedEventArgs e)
+        {
+            menu6 = new ListMenuView("PRESETS");
+            var thisMenu = menu6 as ListMenuView;
+
+            
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu5);
+            thisMenu.title.Text = MelmeNex.Properties.Resources.UserGlobalString;
+
+            var globalMenuSelection = new MenuSelection();
+            globalMenuSelection.title.Text = MelmeNex.Properties.Resources.GlobalString;
+            globalMenuSelection.hitButton.Click += new RoutedEventHandler(OnGlobalUserLevel);
+            globalMenuSelection.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            thisMenu.scrollerPanel.Children.Add(globalMenuSelection);
+            var userMenuSelection = new MenuSelection();
+            userMenuSelection.title.Text = MelmeNex.Properties.Resources.UserString;
+            userMenuSelection.hitButton.Click += new RoutedEventHandler(OnUserPresetLevel);
+            userMenuSelection.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            thisMenu.scrollerPanel.Children.Add(userMenuSelection);
+
+            // With no preset loaded, neither row is marked.
+            if (settingsViewData.currentEditPreset != null)
+            {
+                if (settingsViewData.currentEditPreset.level == PresetLevel.USER_PRESET)
+                {
+                    userMenuSelection.selected = true;
+                    globalMenuSelection.selected = false;
+                }
+                else
+                {
+                    userMenuSelection.selected = false;
+                    globalMenuSelection.selected = true;
+                }
+            }
+
+            SlideLeft(menu6);
+        }
+
+        private void OnUserPresetLevel(object sender, RoutedEventArgs e)
+        {
+            settingsViewData.ChangePresetLevel(PresetLevel.USER_PRESET);
+        }
+
+        private void OnGlobalUserLevel(object sender, RoutedEventArgs e)
+        {
+            settingsViewData.ChangePresetLevel(PresetLevel.GLOBAL_PRESET);
+        }
+
+        /// <summary>
+        /// Flips the flag on the loaded preset directly. There is no separate save step here.
+        /// </summary>
+        private void OnSetPresetDisplayed(object sender, System.Windows.RoutedEventArgs e)
+        {
+            settingsViewData.currentEditPreset.presetDisplayed = !settingsViewData.currentEditPreset.presetDisplayed;
+        }
+
+        /// <summary>
+        /// Keeps the power-user favourite flag equal to the plain favourite flag after every
+        /// toggle.
+        /// </summary>
+        private void OnIsFavourite(object sender, RoutedEventArgs e)
+        {
+            settingsViewData.currentEditPreset.isFavorite = !settingsViewData.currentEditPreset.isFavorite;
+            settingsViewData.currentEditPreset.isFavoritePowerUser = settingsViewData.currentEditPreset.isFavorite;
+        }
+
+        private void OnPresetDefaultQualitySelected(object sender, RoutedEventArgs e)
+        {
+            var thisMenuSelection = GetMenuSelectionFromButton(sender);
+            settingsViewData.OnChangeDefaultPresetQuality(thisMenuSelection.title.Text);
+        }
+
+        /// <summary>
+        /// Hides the row first and then deletes the preset by its title and type. If the lookup
+        /// returns null, the row stays hidden but nothing is deleted.
+        /// </summary>
+        private void OnDeletePreset(object sender, RoutedEventArgs e)
+        {
+            var thisMS = GetMenuSelectionFromButton(sender);
+            if (thisMS != null)
+            {
+                thisMS.Visibility = Visibility.Collapsed;
+            }
+
+            PresetType presetType = PresetType.COPY_PRESET;
+
+            // thisMS is used here even when the null check above failed.
+            switch (thisMS.dataTextStr)
+            {
+                case "COPY":
+                    presetType = PresetType.COPY_PRESET;
+                    break;
+                case "SCAN":
+                    presetType = PresetType.SCAN_PRESET;
+                    break;
+                case "ARCHIVE":
+                    presetType = PresetType.COPY_AND_ARCHIVE_PRESET;
+                    break;
+                case "LONGSCAN":
+                    presetType = PresetType.LONG_SCAN_PRESET;
+                    break;
+            }
+
+            var presetDel = GetPresetAdmin(thisMS.title.Text, presetType);
+            if (presetDel != null)
+            {
+                pApp.DeletePreset(presetDel);
+            }
+        }
+
+        public Preset GetPresetAdmin(string presetName, PresetType presetType)
+        {
+            return pApp.presets.GetPresetAdmin(presetName, presetType);
+        }
+
+        /// <summary>
+        /// Root of the settings menu. SetFirstMenu replaces the menu stack, where the other screens
+        /// use SlideLeft.
+        /// </summary>
+        private void OnSystemAdmin(object sender, System.Windows.RoutedEventArgs e)
+        {
+            menu2 = new ListMenuView("SETTINGS");
+            var thisMenu = menu2 as ListMenuView;
+
+            thisMenu.title.Text = MelmeNex.Properties.Resources.SystemAdministrationString;
+
+            // The privileges entry is shown only when user accounts are turned off.
+            if (!pApp.appSettings.UsersActive)
+            {
+                var noUserPrev = new MenuSelection();
+                noUserPrev.title.Text = MelmeNex.Properties.Resources.PrivilegesSting;
+                noUserPrev.OnwardArrow.Visibility = Visibility.Visible;
+                noUserPrev.hitButton.Click += new RoutedEventHandler(OnNoUsersPrivileges);
+                thisMenu.scrollerPanel.Children.Add(noUserPrev);
+            }
+
+            var usersMS = new MenuSelection();
+            BindTextBlock(usersMS.title, "userAccountsString");                       
+            usersMS.OnwardArrow.Visibility = Visibility.Visible;
+            usersMS.hitButton.Click += new RoutedEventHandler(OnUsersButton);
+            usersMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            thisMenu.scrollerPanel.Children.Add(usersMS);
+
+            var emailMS = new MenuSelection();
+            emailMS.title.Text = MelmeNex.Properties.Resources.EmailSettingsString;
+            emailMS.OnwardArrow.Visibility = Visibility.Visible;
+            emailMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            emailMS.hitButton.Click += new RoutedEventHandler(OnEmailSettings);
+            thisMenu.scrollerPanel.Children.Add(emailMS);
+
+            var accountMS = new MenuSelection();
+            accountMS.title.Text = MelmeNex.Properties.Resources.AccountingString + ": ";
+            accountMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            accountMS.hitButton.Click += new RoutedEventHandler(OnAccountingSelected);
+            accountMS.OnwardArrow.Visibility = Visibility.Visible;
+            BindTextBlock(accountMS.title2, "accountingOn");
+            thisMenu.scrollerPanel.Children.Add(accountMS);
+
+            var printerHelp = new MenuSelectionSwitch();
+            printerHelp.SetTitleText(MelmeNex.Properties.Resources.PrinterHelpString + ": ", MaxSwitchTextSize, true, true);
+            printerHelp.hitButton.Click += new RoutedEventHandler(OnAllowPrinterHelp);
+            printerHelp.SetSwitch(pApp.appSettings.allowPrinterHelp);
+            thisMenu.scrollerPanel.Children.Add(printerHelp);
+
+            var updatesMenuSelection = new MenuSelection();
+            updatesMenuSelection.title.Text = MelmeNex.Properties.Resources.SystemUpdatesString;
+            updatesMenuSelection.OnwardArrow.Visibility = Visibility.Visible;
+            updatesMenuSelection.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            updatesMenuSelection.hitButton.Click += new RoutedEventHandler(OnSystemUpdateSettings);
+            thisMenu.scrollerPanel.Children.Add(updatesMenuSelection);
+
+            var keyOperatorMS = new MenuSelection();
+            keyOperatorMS.title.Text = MelmeNex.Properties.Resources.KeyOperativeSettingsString;
+            keyOperatorMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            keyOperatorMS.hitButton.Click += new RoutedEventHandler(OnKeyOperativeSettings);
+            keyOperatorMS.OnwardArrow.Visibility = Visibility.Visible;
+            thisMenu.scrollerPanel.Children.Add(keyOperatorMS);
+
+            menuSlide.SetFirstMenu(menu2);
+        }
+
+        /// <summary>
+        /// Third-level screen for updates. While image updates are on, the security switch is
+        /// disabled and its on-marker is hidden, because image mode already counts as security-on
+        /// (see IsAutoSecurityUpdatesOn).
+        /// </summary>
+        private void OnSystemUpdateSettings(object sender, RoutedEventArgs e)
+        {
+            menu3 = new ListMenuView("SETTINGS");
+            var thisMenu = menu3 as ListMenuView;
+
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu2);
+           
+
+            thisMenu.title.Text = MelmeNex.Properties.Resources.SystemUpdatesString;
+
+            autoUpdateSwitch = new MenuSelectionSwitch();
+            autoUpdateSwitch.title.Text = MelmeNex.Properties.Resources.AutoSystemUpdatesString + ": ";
+            bool value = false;
+            value = IsAutoImageUpdateOn();
+            autoUpdateSwitch.SetSwitch(value);
+            autoUpdateSwitch.hitButton.Click += new RoutedEventHandler(OnAutoUpdateSwitch);
+            thisMenu.scrollerPanel.Children.Add(autoUpdateSwitch);
+
+            autoSecurityUpdatesSwitch = new MenuSelectionSwitch();
+            autoSecurityUpdatesSwitch.title.Text = MelmeNex.Properties.Resources.AutomaticSecurityUpdatesString + ": ";
+            bool value2 = false;
+
+            value2 = IsAutoSecurityUpdatesOn();
+            autoSecurityUpdatesSwitch.SetSwitch(value2);
+            if (value)
+            {
+                autoSecurityUpdatesSwitch.IsEnabled = false;
+                autoSecurityUpdatesSwitch.onSwitchVB.Visibility = Visibility.Hidden;
+            }
+            autoSecurityUpdatesSwitch.hitButton.Click += new RoutedEventHandler(OnAutoSecurityUpdatesSwitch);
+            thisMenu.scrollerPanel.Children.Add(autoSecurityUpdatesSwitch);
+
+            automaticUpdatesLocation = new MenuSelection();
+            SetAutomticLocationText();
+
+            automaticUpdatesLocation.OnwardArrow.Visibility = Visibility.Visible;
+            automaticUpdatesLocation.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            automaticUpdatesLocation.hitButton.Click += new RoutedEventHandler(OnAutomaticUpdateLocaction);
+            thisMenu.scrollerPanel.Children.Add(automaticUpdatesLocation);
+
+            SlideLeft(menu3);
+        }
+
+        /// <summary>
+        /// Rebuilds the location label and the visibility of the switches from the settings. It
+        /// needs autoUpdateSwitch, autoSecurityUpdatesSwitch and automaticUpdatesLocation to have
+        /// been created by OnSystemUpdateSettings first.
+        /// </summary>
+        private void SetAutomticLocationText()
+        {
+            automaticUpdatesLocation.title.Text = MelmeNex.Properties.Resources.AutomaticUpdatesLocationString + ": ";
+
+            // When updates are disabled, the label shows no location and the switches are left as
+            // they are.
+            if (pApp.appSettings.onlineupdate == ONLINEUPDATE.disabled)
+            {
+                return;
+            }
+            if (pApp.appSettings.onlineupdateLocation == ONLINEUPDATE_LOCATION.WEB_SERVER)
+            {
+                automaticUpdatesLocation.title.Text += MelmeNex.Properties.Resources.OnlineString;
+                autoSecurityUpdatesSwitch.Visibility = Visibility.Visible;
+                autoUpdateSwitch.Visibility = Visibility.Visible;
+                if (IsAutoImageUpdateOn())
+                {
+                    autoSecurityUpdatesSwitch.SetSwitch(true);
+                    autoUpdateSwitch.SetSwitch(true);
+                    autoSecurityUpdatesSwitch.IsEnabled = false;
+                    autoSecurityUpdatesSwitch.hitButton.IsEnabled = false;
+                    autoSecurityUpdatesSwitch.onSwitchVB.Visibility = Visibility.Hidden;
+                }
+                else if (IsAutoSecurityUpdatesOn())
+                {
+                    autoSecurityUpdatesSwitch.hitButton.IsEnabled = true;
+                    autoSecurityUpdatesSwitch.IsEnabled = true;
+                    autoSecurityUpdatesSwitch.onSwitchVB.Visibility = Visibility.Visible;
+                }
+            }
+            // This is a separate if, not an else, so the label gets exactly one suffix for each
+            // known location.
+            if (pApp.appSettings.onlineupdateLocation == ONLINEUPDATE_LOCATION.INTERNAL_SERVER)
+            {
+                automaticUpdatesLocation.title.Text += MelmeNex.Properties.Resources.InternalServerString;
+                // Choosing the internal server forces the mode to local and hides both switches,
+                // so only the server settings entry controls updates.
+                pApp.appSettings.onlineupdate = ONLINEUPDATE.local;
+                autoSecurityUpdatesSwitch.Visibility = Visibility.Collapsed;
+                autoUpdateSwitch.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// Fourth-level location picker. Which row is marked follows the stored location, and the
+        /// server-settings entry is always added to the panel.
+        /// </summary>
+        private void OnAutomaticUpdateLocaction(object sender, RoutedEventArgs e)
+        {
+            menu4 = new ListMenuView("SETTINGS");
+            var thisMenu = menu4 as ListMenuView;
+
+            thisMenu.title.Text = MelmeNex.Properties.Resources.AutomaticUpdatesLocationString;
+
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu3);
+
+            var autoMS = new MenuSelection();
+            autoMS.title.Text = MelmeNex.Properties.Resources.OnlineString;
+            autoMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            autoMS.hitButton.Click += new RoutedEventHandler(OnAutoUpdatesWebServer);
+            thisMenu.scrollerPanel.Children.Add(autoMS);
+
+            var webMS = new MenuSelection();
+            webMS.title.Text  = MelmeNex.Properties.Resources.InternalServerString;
+            webMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            webMS.hitButton.Click += new RoutedEventHandler(OnInternalServer);
+            thisMenu.scrollerPanel.Children.Add(webMS);
+
+            localServerDetails = new MenuSelection();
+            localServerDetails.title.Text = MelmeNex.Properties.Resources.InternalServerSettingsString;
+            localServerDetails.OnwardArrow.Visibility = Visibility.Visible;
+            localServerDetails.hitButton.Click += new RoutedEventHandler(OnAutoUpdateServerSettings);
+            thisMenu.scrollerPanel.Children.Add(localServerDetails);
+
+            if (pApp.appSettings.onlineupdateLocation == ONLINEUPDATE_LOCATION.WEB_SERVER)
+            {
+                autoMS.selected = true;
+            }
+            if (pApp.appSettings.onlineupdateLocation == ONLINEUPDATE_LOCATION.INTERNAL_SERVER)
+            {
+                webMS.selected = true;
+            }
+
+           
+            
+            SlideLeft(menu4);
+        }
+
+        private void OnAutoUpdateServerSettings(object sender, RoutedEventArgs e)
+        {
+            var remoteUpdateConfig = new RemoteUpdatesConfigFolderDia("remote updates");
+            remoteUpdateConfig.ShowDialog();
+        }
+
+        private void OnInternalServer(object sender, RoutedEventArgs e)
+        {
+            pApp.appSettings.onlineupdateLocation = ONLINEUPDATE_LOCATION.INTERNAL_SERVER;
+            localServerDetails.Visibility = Visibility.Visible;
+            SetAutomticLocationText();
+        }
+
+        private void OnAutoUpdatesWebServer(object sender, RoutedEventArgs e)
+        {
+            pApp.appSettings.onlineupdateLocation = ONLINEUPDATE_LOCATION.WEB_SERVER;
+            localServerDetails.Visibility = Visibility.Hidden;
+            SetAutomticLocationText();
+        }
+
+        /// <summary>
+        /// The three modes form a ladder: disabled, then defenderonly, then image. Here the
+        /// security switch moves between disabled and defenderonly. While image mode is on it
+        /// reports an error instead, because image mode implies security updates.
+        /// </summary>
+        private void OnAutoSecurityUpdatesSwitch(object sender, RoutedEventArgs e)
+        {
+            if (IsAutoImageUpdateOn())
+            {
+                MessageBox.Show("error");
+            }
+            else if (IsAutoSecurityUpdatesOn())
+            {
+                pApp.appSettings.onlineupdate = ONLINEUPDATE.disabled;
+            }
+            else
+            {
+                pApp.appSettings.onlineupdate = ONLINEUPDATE.defenderonly;
+            }
+        }
+
+        /// <summary>
+        /// Toggling the image switch moves between image and defenderonly. Turning image mode off
+        /// leaves security updates on, and it re-enables the security switch so it can be turned
+        /// off separately.
+        /// </summary>
+        private void OnAutoUpdateSwitch(object sender, RoutedEventArgs e)
+        {
+            if (!IsAutoImageUpdateOn())
+            {
+                pApp.appSettings.onlineupdate = ONLINEUPDATE.image;
+                if (autoSecurityUpdatesSwitch != null)
+                {
+                    autoSecurityUpdatesSwitch.SetSwitch(true);
+                    autoSecurityUpdatesSwitch.IsEnabled = false;
+                    autoSecurityUpdatesSwitch.onSwitchVB.Visibility = Visibility.Hidden;
+                }
+
+            }
+            else
+            {
+                pApp.appSettings.onlineupdate = ONLINEUPDATE.defenderonly;
+                if (autoSecurityUpdatesSwitch != null)
+                {
+                    autoSecurityUpdatesSwitch.onSwitchVB.Visibility = Visibility.Visible;
+                    autoSecurityUpdatesSwitch.IsEnabled = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Only image mode counts as automatic image updates. Any other value, including local,
+        /// returns false.
+        /// </summary>
+        private bool IsAutoImageUpdateOn()
+        {
+            bool boolOn = false;
+            switch (pApp.appSettings.onlineupdate)
+            {
+                case ONLINEUPDATE.disabled:
+                    boolOn = false;
+                    break;
+                case ONLINEUPDATE.defenderonly:
+                    boolOn = false;
+                    break;
+                case ONLINEUPDATE.image:
+                    boolOn = true;
+                    break;
+            }
+
+            return boolOn;
+        }
+
+        /// <summary>
+        /// Both defenderonly and image count as security updates on. Disabled, local and any other
+        /// value return false.
+        /// </summary>
+        private bool IsAutoSecurityUpdatesOn()
+        {
+            bool boolOn = false;
+            switch (pApp.appSettings.onlineupdate)
+            {
+                case ONLINEUPDATE.disabled:
+                    boolOn = false;
+                    break;
+                case ONLINEUPDATE.defenderonly:
+                    boolOn = true;
+                    break;
+                case ONLINEUPDATE.image:
+                    boolOn = true;
+                    break;
+            }
+
+            return boolOn;
+        }
+
+        /// <summary>
+        /// Opens the key-operator dialog modally. The false argument is passed as it stands.
+        /// </summary>
+        private void OnKeyOperativeSettings(object sender, RoutedEventArgs e)
+        {
+            var key = new KeyOperatorDialog(false);
+            key.ShowDialog();
+        }
+    }
+}
