@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Threading;
-using MFPAdmin;
+using MFPAdminInterface;
 
 namespace MelmeNex
 {
@@ -219,7 +219,7 @@ namespace MelmeNex
         {
             // Only admin users other than "Default" are hashed. A non-null sPass means the user
             // was already hashed, so saving them again does not hash the stored hash.
-            if (newUser.userType == userType.Admin && newUser.name != "Default" && newUser.sPass == null)
+            if (newUser.userLevel == UserLevel.Administrator && newUser.name != "Default" && newUser.sPass == null)
             {
                 HashUserPass(newUser);              
             }

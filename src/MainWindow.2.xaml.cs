@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Media.Animation;
 using System.Windows;
 using System.Windows.Threading;
-using MFPadmin;
+using MFPAdminInterface;
 using MelmeNex.Dialogs;
 using MelmeNex.Properties;
 using System.Windows.Controls;
@@ -771,5 +771,18 @@ namespace MelmeNex
             var key = new KeyOperatorDialog(false);
             key.ShowDialog();
         }
+
+        void OnProgramPreferences(object sender, RoutedEventArgs e) { }
+        void OnPrinterSettings(object sender, RoutedEventArgs e) { }
+        void OnScanSettings(object sender, RoutedEventArgs e) { }
+        void OnFileSettings(object sender, RoutedEventArgs e) { }
+        void OnNoUsersPrivileges(object sender, RoutedEventArgs e) { }
+        void OnUsersButton(object sender, RoutedEventArgs e) { }
+        void OnEmailSettings(object sender, RoutedEventArgs e) { }
+        void OnAccountingSelected(object sender, RoutedEventArgs e) { }
+        void OnAllowPrinterHelp(object sender, RoutedEventArgs e) { }
+        void LANLogOn(bool logOn) { }
+        bool OpenClient(bool logOn, bool readSettings) { return false; }
+        void syncButton_Click(object sender, RoutedEventArgs e) { }
     }
 }

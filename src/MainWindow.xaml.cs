@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.ServiceModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Xml.Serialization;
 
@@ -66,7 +67,7 @@ namespace MelmeNex
 
         string offsiteSelectedSystem = "";
 
-        public AdminAppSettings1 adminSettings = new AdminAppSettings1();
+        public AdminAppSettings adminSettings = new AdminAppSettings();
         string settingsFolder = "";
 
         MenuSelection localServerDetails = new MenuSelection();
@@ -82,7 +83,7 @@ namespace MelmeNex
             try
             {
                 bool present = false;
-                AdminAppSettings1 tempAdminSettings = ReadAdminSettings(GetSettingFileName());
+                AdminAppSettings tempAdminSettings = ReadAdminSettings(GetSettingFileName());
                 if(tempAdminSettings != null && tempAdminSettings.language != null)
                 {
                     present = true;
@@ -575,7 +576,7 @@ namespace MelmeNex
 
                 string settingsFile = GetSettingFileName();
 
-                AdminAppSettings1 tempAdminSettings = ReadAdminSettings(settingsFile);
+                AdminAppSettings tempAdminSettings = ReadAdminSettings(settingsFile);
                 if (tempAdminSettings != null)
                 {
                     adminSettings = tempAdminSettings;
@@ -587,7 +588,7 @@ namespace MelmeNex
             }
         }
 
-        AdminAppSettings1 ReadAdminSettings(string fileName, bool isEncrypted = false)
+        AdminAppSettings ReadAdminSettings(string fileName, bool isEncrypted = false)
         {
             try
             {
@@ -604,8 +605,8 @@ namespace MelmeNex
                             stream = ms;
                             EncryptStream.Decrypt(fs, ms, adminPassword);
                         }
-                        XmlSerializer serializer = new XmlSerializer(typeof(AdminAppSettings1));
-                        return (AdminAppSettings1)serializer.Deserialize(stream);
+                        XmlSerializer serializer = new XmlSerializer(typeof(AdminAppSettings));
+                        return (AdminAppSettings)serializer.Deserialize(stream);
                     }
                 }
                 else
@@ -640,7 +641,7 @@ namespace MelmeNex
                             stream = ms;
                         }
 
-                        XmlSerializer serializer = new XmlSerializer(typeof(AdminAppSettings1));
+                        XmlSerializer serializer = new XmlSerializer(typeof(AdminAppSettings));
                         serializer.Serialize(stream, adminSettings);
 
                         if (encrypt)
@@ -822,6 +823,85 @@ namespace MelmeNex
             #endregion
 
             SlideLeft(menu3);
+        }
+
+        internal void SetClientCredentials(string user, string password, string ip, string port)
+        {
+            adminName = user;
+            adminPassword = password;
+            ipAddress = ip;
+            this.port = port;
+        }
+
+        /// <summary>
+        /// The menu row whose hit button sent the click.
+        /// </summary>
+        MenuSelection GetMenuSelectionFromButton(object sender)
+        {
+            DependencyObject element = sender as DependencyObject;
+            while (element != null && !(element is MenuSelection))
+            {
+                element = LogicalTreeHelper.GetParent(element);
+            }
+            return element as MenuSelection;
+        }
+
+        /// <summary>
+        /// Marks the clicked row as chosen and the other rows of its panel as not.
+        /// </summary>
+        void OnStackItemSelected(object sender, RoutedEventArgs e)
+        {
+            MenuSelection clicked = GetMenuSelectionFromButton(sender);
+            if (clicked == null)
+                return;
+            Panel panel = clicked.Parent as Panel;
+            if (panel != null)
+            {
+                foreach (UIElement child in panel.Children)
+                {
+                    MenuSelection row = child as MenuSelection;
+                    if (row != null)
+                        row.selected = false;
+                }
+            }
+            clicked.selected = true;
+        }
+
+        void SlideLeft(UserControl page)
+        {
+            menuSlide.SlideLeft(page, storyBoardComplete);
+        }
+
+        void OnBackButtonToMenu2(object sender, RoutedEventArgs e)
+        {
+            menuSlide.SlideRight(menu2, storyBoardComplete);
+        }
+
+        void OnBackButtonToMenu3(object sender, RoutedEventArgs e)
+        {
+            menuSlide.SlideRight(menu3, storyBoardComplete);
+        }
+
+        void OnBackButtonToMenu4(object sender, RoutedEventArgs e)
+        {
+            menuSlide.SlideRight(menu4, storyBoardComplete);
+        }
+
+        void OnBackButtonToMenu5(object sender, RoutedEventArgs e)
+        {
+            menuSlide.SlideRight(menu5, storyBoardComplete);
+        }
+
+        void BindTextBlock(TextBlock textBlock, string path)
+        {
+            Binding binding = new Binding(path) { Source = settingsViewData, Mode = BindingMode.OneWay };
+            textBlock.SetBinding(TextBlock.TextProperty, binding);
+        }
+
+        void BindUserControlVisability(UserControl control, string path)
+        {
+            Binding binding = new Binding(path) { Source = settingsViewData, Mode = BindingMode.OneWay };
+            control.SetBinding(UIElement.VisibilityProperty, binding);
         }
     }
 }

@@ -408,7 +408,7 @@ namespace MelmeNex
             {
                 for (int i = 0; i < usersList.Count;i++)
                 {
-                    if ((usersList[i].name != "Default") && (usersList[i].userLevel == UserLevel.USR_ADMIN))
+                    if ((usersList[i].name != "Default") && (usersList[i].userLevel == UserLevel.Administrator))
                         return true;
                 }              
             }

@@ -16,5 +16,14 @@ namespace MelmeNex.Dialogs {
             cancelButton.hitButton.Click += new RoutedEventHandler(this.cancelButton_Click);
             cancelButton.title.Text = Properties.Resources.CancelString;
         }
+
+        private void okButton_Click(object sender, RoutedEventArgs e) {
+            DialogResult = true;
+            Close();
+        }
+
+        private void cancelButton_Click(object sender, RoutedEventArgs e) {
+            Close();
+        }
     }
 }

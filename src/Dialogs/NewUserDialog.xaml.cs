@@ -73,13 +73,13 @@ namespace MelmeNex.Dialogs
             if (editUser != null)
             {
                 title.Text = MelmeNex.Properties.Resources.EditUserString;
-                if (editUser.userLevel == UserLevel.Admin)
+                if (editUser.userLevel == UserLevel.Administrator)
                 {
                     title.Text += " (" + MelmeNex.Properties.Resources.AdministratorString + ")";
                     AdminText.Text = MelmeNex.Properties.Resources.AdministratorString;
                 }
                 UserNameControl.tBox.Text = editUser.name;
-                if (editUser.userLevel == UserLevel.Admin)
+                if (editUser.userLevel == UserLevel.Administrator)
                 {
                     standardUserControl.Visibility = Visibility.Hidden;
                     powerUserControl.Visibility = Visibility.Hidden;
@@ -548,7 +548,7 @@ namespace MelmeNex.Dialogs
                     originalUserDetails.useScanFolderInfo = editUser.useScanFolderInfo;
                     originalUserDetails.sPass = editUser.sPass;
                     originalUserDetails.pass = editUser.pass;
-                    if (editUser.userLevel != UserLevel.Admin)
+                    if (editUser.userLevel != UserLevel.Administrator)
                     {
                         if (powerUserControl.Selected.Visibility == Visibility.Visible)
                         {
