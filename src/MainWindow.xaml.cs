@@ -478,16 +478,27 @@ namespace MelmeNex
             OnBackButtonToMenu2(null, null);
         }
 
+        /// <summary>
+        /// The data being edited, as a settings file and the offsite send hold it.
+        /// </summary>
+        SaveSettings GetCurrentSettings()
+        {
+            SaveSettings ss = new SaveSettings();
+            ss.userList = pApp.users.usersList;
+            ss.noOfUsers = pApp.users.usersList.Count;
+            ss.allUsersSettings = pApp.appSettings;
+            ss.presetList = pApp.presets.PresetsList;
+            ss.keyOperator = pApp.keyOperationInfo;
+            return ss;
+        }
+
         bool SaveSettingstoDisk(string filePath)
         {
             bool bRC = false;
 
             try
             {
-                SaveSettings ss = new SaveSettings();
-                ss.userList = pApp.users.usersList;
-                ss.noOfUsers = pApp.users.usersList.Count;
-                ss.allUsersSettings = pApp.appSettings;
+                SaveSettings ss = GetCurrentSettings();
 
                 using (FileStream fs = new FileStream(filePath, FileMode.Create))
                 {
