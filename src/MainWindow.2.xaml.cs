@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Media.Animation;
 using System.Windows;
@@ -772,15 +773,376 @@ namespace MelmeNex
             key.ShowDialog();
         }
 
-        void OnProgramPreferences(object sender, RoutedEventArgs e) { }
-        void OnPrinterSettings(object sender, RoutedEventArgs e) { }
-        void OnScanSettings(object sender, RoutedEventArgs e) { }
-        void OnFileSettings(object sender, RoutedEventArgs e) { }
-        void OnNoUsersPrivileges(object sender, RoutedEventArgs e) { }
-        void OnUsersButton(object sender, RoutedEventArgs e) { }
-        void OnEmailSettings(object sender, RoutedEventArgs e) { }
-        void OnAccountingSelected(object sender, RoutedEventArgs e) { }
-        void OnAllowPrinterHelp(object sender, RoutedEventArgs e) { }
+        /// <summary>
+        /// Adds a switch row that shows value and hands each new state to onChange. The switch's
+        /// own click handler has already flipped it when onChange runs.
+        /// </summary>
+        private MenuSelectionSwitch AddSwitch(ListMenuView menu, string text, bool value, Action<bool> onChange, string onText = null, string offText = null)
+        {
+            var thisSwitch = new MenuSelectionSwitch();
+            if (onText != null)
+            {
+                thisSwitch.SetOnOffText(onText, offText);
+            }
+            thisSwitch.SetTitleText(text + ": ", MaxSwitchTextSize, true, true);
+            thisSwitch.SetSwitch(value);
+            thisSwitch.hitButton.Click += (s, e) => onChange(thisSwitch.onSwitch.on);
+            menu.scrollerPanel.Children.Add(thisSwitch);
+            return thisSwitch;
+        }
+
+        private void OnProgramPreferences(object sender, RoutedEventArgs e)
+        {
+            menu2 = new ListMenuView("SETTINGS");
+            var thisMenu = menu2 as ListMenuView;
+            thisMenu.title.Text = MelmeNex.Properties.Resources.ProgramPreferencesString;
+
+            var timeoutText = new MenuTextBlock();
+            timeoutText.TBlock.Text = MelmeNex.Properties.Resources.TimeoutMinutesString + ": " + pApp.appSettings.TimeOutMins;
+            thisMenu.scrollerPanel.Children.Add(timeoutText);
+            var timeoutSlider = new SliderControl();
+            timeoutSlider.SetMaxMinStep(2, 60, 1);
+            timeoutSlider.mainSlider.Value = pApp.appSettings.TimeOutMins;
+            timeoutSlider.mainSlider.ValueChanged += (s, args) =>
+            {
+                pApp.SetAppTimer((int)Math.Round(args.NewValue));
+                timeoutText.TBlock.Text = MelmeNex.Properties.Resources.TimeoutMinutesString + ": " + pApp.appSettings.TimeOutMins;
+            };
+            thisMenu.scrollerPanel.Children.Add(timeoutSlider);
+
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.UnitsString, pApp.appSettings.usesMM, on => pApp.appSettings.usesMM = on,
+                      MelmeNex.Properties.Resources.mmString, MelmeNex.Properties.Resources.InchesString);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.SlideMenusString, pApp.appSettings.slideMenus, on => pApp.appSettings.slideMenus = on);
+
+            menuSlide.SetFirstMenu(menu2);
+        }
+
+        private void OnPrinterSettings(object sender, RoutedEventArgs e)
+        {
+            menu2 = new ListMenuView("SETTINGS");
+            var thisMenu = menu2 as ListMenuView;
+            thisMenu.title.Text = MelmeNex.Properties.Resources.PrinterSettingsString;
+
+            bool iso, ansi, arch, jisb, custom;
+            pApp.PaperSizesInfo(out iso, out ansi, out arch, out jisb, out custom);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.ISOString, iso, on => pApp.appSettings.papersizesISOActive = on);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.ANSIString, ansi, on => pApp.appSettings.papersizesANSIActive = on);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.ARCHString, arch, on => pApp.appSettings.papersizesARCHActive = on);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.JISBString, jisb, on => pApp.appSettings.papersizesJISBActive = on);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.CustomString, custom, on => pApp.appSettings.papersizesCUSTOMActive = on);
+
+            var customSizes = new MenuSelection();
+            customSizes.title.Text = MelmeNex.Properties.Resources.EditCustomPaperSizesString;
+            customSizes.OnwardArrow.Visibility = Visibility.Visible;
+            customSizes.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            customSizes.hitButton.Click += new RoutedEventHandler(OnEditCustomPaperSizes);
+            thisMenu.scrollerPanel.Children.Add(customSizes);
+
+            menuSlide.SetFirstMenu(menu2);
+        }
+
+        /// <summary>
+        /// One row per custom size. GetUserPaperSize takes the 0-based row index, SetUserPaperSize
+        /// the 1-based slot number.
+        /// </summary>
+        private void OnEditCustomPaperSizes(object sender, RoutedEventArgs e)
+        {
+            menu3 = new ListMenuView("SETTINGS");
+            var thisMenu = menu3 as ListMenuView;
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu2);
+            thisMenu.title.Text = MelmeNex.Properties.Resources.EditCustomPaperSizesString;
+
+            for (int i = 0; i < 6; i++)
+            {
+                int index = i;
+                var sizeMS = new MenuSelection();
+                sizeMS.title.Text = GetCustomPaperSizeText(index);
+                sizeMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+                sizeMS.hitButton.Click += (s, args) =>
+                {
+                    var dlg = new EditPaperSizesDialog(pApp.GetUserPaperSize(index));
+                    if (dlg.ShowDialog() == true)
+                    {
+                        pApp.SetUserPaperSize(index + 1, dlg.currentWidthMM, dlg.currentLengthMM);
+                        sizeMS.title.Text = GetCustomPaperSizeText(index);
+                    }
+                };
+                thisMenu.scrollerPanel.Children.Add(sizeMS);
+            }
+
+            SlideLeft(menu3);
+        }
+
+        /// <summary>
+        /// For example "Custom 1: 210.0 x 297.0 mm", in the chosen units.
+        /// </summary>
+        private string GetCustomPaperSizeText(int index)
+        {
+            userPaperSizeMM size = pApp.GetUserPaperSize(index);
+            double divisor = pApp.appSettings.usesMM ? 1 : 25.4;
+            string units = pApp.appSettings.usesMM ? MelmeNex.Properties.Resources.mmString : MelmeNex.Properties.Resources.InchesString;
+            return MelmeNex.Properties.Resources.CustomString + " " + (index + 1) + ": " + (size.width / divisor).ToString("0.0") + " x " + (size.length / divisor).ToString("0.0") + " " + units;
+        }
+
+        private void OnScanSettings(object sender, RoutedEventArgs e)
+        {
+            menu2 = new ListMenuView("SETTINGS");
+            var thisMenu = menu2 as ListMenuView;
+            thisMenu.title.Text = MelmeNex.Properties.Resources.ScannerSettingsString;
+
+            // On holds the media after the scan, off ejects it at the rear.
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.AfterScanString, !pApp.appSettings.scanEjectRear,
+                      on => pApp.SetPostScanMediaHandling(on ? MelmeNex.Properties.Resources.HoldMediaString : MelmeNex.Properties.Resources.EjectRearString),
+                      MelmeNex.Properties.Resources.HoldMediaString, MelmeNex.Properties.Resources.EjectRearString);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.AutoSizeString, pApp.GetAutoSizeStr() == MelmeNex.Properties.Resources.StandardString,
+                      on => pApp.SetAutoSizeType(on ? MelmeNex.Properties.Resources.StandardString : MelmeNex.Properties.Resources.QualityVHighString),
+                      MelmeNex.Properties.Resources.StandardString, MelmeNex.Properties.Resources.QualityVHighString);
+
+            menuSlide.SetFirstMenu(menu2);
+        }
+
+        private void OnFileSettings(object sender, RoutedEventArgs e)
+        {
+            menu2 = new ListMenuView("SETTINGS");
+            var thisMenu = menu2 as ListMenuView;
+            thisMenu.title.Text = MelmeNex.Properties.Resources.FileSettingsString;
+
+            var scanFolderMS = new MenuSelection();
+            scanFolderMS.title.Text = GetDefaultScanFolderText();
+            scanFolderMS.OnwardArrow.Visibility = Visibility.Visible;
+            scanFolderMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            scanFolderMS.hitButton.Click += (s, args) =>
+            {
+                // SelectMFPLocalFolder enumerates the tree, so it gets an empty one when none was read.
+                var dlg = new DefaultScanFolderDialog(treeList ?? new List<MFPAdminInterface.MyTreeNode<string>>());
+                if (dlg.ShowDialog() == true)
+                {
+                    pApp.presets.OnDefaultScanFolderChanged(GetDefaultScanFolder());
+                    scanFolderMS.title.Text = GetDefaultScanFolderText();
+                }
+            };
+            thisMenu.scrollerPanel.Children.Add(scanFolderMS);
+
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.AllowLocalFolderBrowsingString, pApp.appSettings.allowLocalFolderBrowsing,
+                      on => pApp.appSettings.allowLocalFolderBrowsing = on);
+
+            menuSlide.SetFirstMenu(menu2);
+        }
+
+        /// <summary>
+        /// The local default folder, or server\folder for a network default.
+        /// </summary>
+        private string GetDefaultScanFolder()
+        {
+            if (pApp.appSettings.isDefaultScanFolderNetwork)
+            {
+                return ConnectToSharedFolder.GetServerPath(pApp.appSettings.defaultNetworkServer, pApp.appSettings.defaultNetworkScanFolder);
+            }
+            return pApp.appSettings.defaultScanFolder;
+        }
+
+        private string GetDefaultScanFolderText()
+        {
+            return MelmeNex.Properties.Resources.ScanToFolderString + " [" + MelmeNex.Properties.Resources.DefaultString + "]: " + GetDefaultScanFolder();
+        }
+
+        /// <summary>
+        /// Third-level page for the functions every user has while user accounts are off.
+        /// </summary>
+        private void OnNoUsersPrivileges(object sender, RoutedEventArgs e)
+        {
+            menu3 = new ListMenuView("SETTINGS");
+            var thisMenu = menu3 as ListMenuView;
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu2);
+            thisMenu.title.Text = MelmeNex.Properties.Resources.PrivilegesSting;
+
+            bool copy, scan, print, edit, archive;
+            pApp.GetFunctionsAvailable(out copy, out scan, out print, out edit, out archive);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.CopyString, copy, on => pApp.appSettings.carouselCopyActive = on);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.ScanToPCString, scan, on => pApp.appSettings.carouselScanToPCActive = on);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.PrintString, print, on => pApp.appSettings.carouselPrintActive = on);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.EditString, edit, on => pApp.appSettings.carouselEditActive = on);
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.CopyAndArchiveString, archive, on => pApp.appSettings.carouselCopyAndArchiveActive = on);
+
+            SlideLeft(menu3);
+        }
+
+        /// <summary>
+        /// Third-level user accounts page: the on/off switch, new user and administrator rows, one
+        /// row per user to edit it, and the delete page.
+        /// </summary>
+        private void OnUsersButton(object sender, RoutedEventArgs e)
+        {
+            menu3 = new ListMenuView("SETTINGS");
+            var thisMenu = menu3 as ListMenuView;
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu2);
+            thisMenu.title.Text = MelmeNex.Properties.Resources.UserAccountsString;
+
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.UserAccountsString, pApp.appSettings.UsersActive, on => pApp.appSettings.UsersActive = on);
+
+            var userRows = new StackPanel();
+
+            var newUserMS = new MenuSelection();
+            newUserMS.title.Text = MelmeNex.Properties.Resources.NewUserString;
+            newUserMS.hitButton.Click += (s, args) =>
+            {
+                if (new NewUserDialog(treeList).ShowDialog() == true)
+                    FillUserRows(userRows);
+            };
+            thisMenu.scrollerPanel.Children.Add(newUserMS);
+
+            var newAdminMS = new MenuSelection();
+            newAdminMS.title.Text = MelmeNex.Properties.Resources.AddAdministratorString;
+            newAdminMS.hitButton.Click += (s, args) =>
+            {
+                if (new NewAdminDia().ShowDialog() == true)
+                    FillUserRows(userRows);
+            };
+            thisMenu.scrollerPanel.Children.Add(newAdminMS);
+
+            var deleteMS = new MenuSelection();
+            deleteMS.title.Text = MelmeNex.Properties.Resources.DeleteUserString;
+            deleteMS.OnwardArrow.Visibility = Visibility.Visible;
+            deleteMS.hitButton.Click += (s, args) => OnDeleteUserList(userRows);
+            thisMenu.scrollerPanel.Children.Add(deleteMS);
+
+            FillUserRows(userRows);
+            thisMenu.scrollerPanel.Children.Add(userRows);
+
+            SlideLeft(menu3);
+        }
+
+        /// <summary>
+        /// A row per user, the name in title and the level in title2. A click edits the user,
+        /// administrators in NewAdminDia and others in NewUserDialog, and the rows are built again
+        /// when the dialog returns true.
+        /// </summary>
+        private void FillUserRows(Panel userRows)
+        {
+            userRows.Children.Clear();
+            foreach (User user in pApp.users.usersList)
+            {
+                string name = user.name;
+                bool isAdmin = user.userLevel == UserLevel.Administrator;
+                var userMS = new MenuSelection();
+                userMS.title.Text = name;
+                userMS.title2.Text = GetUserLevelString(user.userLevel);
+                userMS.OnwardArrow.Visibility = Visibility.Visible;
+                userMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+                userMS.hitButton.Click += (s, args) =>
+                {
+                    Window dlg = isAdmin ? (Window)new NewAdminDia(name) : new NewUserDialog(treeList, name);
+                    if (dlg.ShowDialog() == true)
+                        FillUserRows(userRows);
+                };
+                userRows.Children.Add(userMS);
+            }
+        }
+
+        private string GetUserLevelString(UserLevel level)
+        {
+            switch (level)
+            {
+                case UserLevel.Administrator:
+                    return MelmeNex.Properties.Resources.AdministratorString;
+                case UserLevel.PowerUser:
+                    return MelmeNex.Properties.Resources.PowerUserString;
+                default:
+                    return MelmeNex.Properties.Resources.UserString;
+            }
+        }
+
+        /// <summary>
+        /// Fourth-level list of users to delete. A confirmed delete removes the user, keeps the
+        /// name for the controller in deleteUserList and hides the row. Back shows the user
+        /// accounts page again with its user rows rebuilt.
+        /// </summary>
+        private void OnDeleteUserList(Panel userRows)
+        {
+            menu4 = new ListMenuView("SETTINGS");
+            var thisMenu = menu4 as ListMenuView;
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += (s, args) =>
+            {
+                FillUserRows(userRows);
+                OnBackButtonToMenu3(s, args);
+            };
+            thisMenu.title.Text = MelmeNex.Properties.Resources.DeleteUserString;
+
+            foreach (User user in pApp.users.usersList)
+            {
+                var userMS = new MenuSelection();
+                userMS.title.Text = user.name;
+                userMS.title2.Text = GetUserLevelString(user.userLevel);
+                userMS.hitButton.Click += new RoutedEventHandler(OnDeleteUser);
+                thisMenu.scrollerPanel.Children.Add(userMS);
+            }
+
+            SlideLeft(menu4);
+        }
+
+        private void OnDeleteUser(object sender, RoutedEventArgs e)
+        {
+            var thisMS = GetMenuSelectionFromButton(sender);
+            var dlg = new AreYouSureDialog();
+            dlg.title2.Text = thisMS.title.Text;
+            if (dlg.ShowDialog() == true)
+            {
+                pApp.DeleteUser(thisMS.title.Text);
+                deleteUserList.Add(thisMS.title.Text);
+                thisMS.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        private void OnEmailSettings(object sender, RoutedEventArgs e)
+        {
+            if (new EmailSettingsDialog().ShowDialog() == true)
+            {
+                pApp.appSettings.emailDetailsSet = true;
+            }
+        }
+
+        /// <summary>
+        /// Third-level accounting page. The user logs go out through the info email account, so
+        /// its settings open when they are not valid.
+        /// </summary>
+        private void OnAccountingSelected(object sender, RoutedEventArgs e)
+        {
+            menu3 = new ListMenuView("SETTINGS");
+            var thisMenu = menu3 as ListMenuView;
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu2);
+            thisMenu.title.Text = MelmeNex.Properties.Resources.AccountingString;
+
+            AddSwitch(thisMenu, MelmeNex.Properties.Resources.AccountingString, pApp.appSettings.accountingActive, on =>
+            {
+                pApp.appSettings.accountingActive = on;
+                settingsViewData.Init();
+            });
+
+            var emailLogsMS = new MenuSelection();
+            emailLogsMS.title.Text = MelmeNex.Properties.Resources.EmailUserLogDataString;
+            emailLogsMS.hitButton.Click += (s, args) =>
+            {
+                var dlg = new EmailLogsDialog();
+                dlg.ShowDialog();
+                if (dlg.GetResult() && !pApp.CheckInfoEmailSettings())
+                {
+                    new InfoEmailSettingsDialog().ShowDialog();
+                }
+            };
+            thisMenu.scrollerPanel.Children.Add(emailLogsMS);
+
+            SlideLeft(menu3);
+        }
+
+        private void OnAllowPrinterHelp(object sender, RoutedEventArgs e)
+        {
+            pApp.appSettings.allowPrinterHelp = !pApp.appSettings.allowPrinterHelp;
+        }
         void LANLogOn(bool logOn) { }
         bool OpenClient(bool logOn, bool readSettings) { return false; }
         void syncButton_Click(object sender, RoutedEventArgs e) { }

@@ -51,7 +51,7 @@ namespace MelmeNex
         MenuSelectionSwitch mediaOutSwitch;
         bool preferencesUSeOnOFFText;
         MenuSelectionSwitch allowNetworkFolderSelection;
-        List<string> deleteUserList;
+        List<string> deleteUserList = new List<string>();
 
         RSAParameters rsaKeyInfo;
         ChannelFactory<IAdminService> channelFactory;
@@ -182,6 +182,8 @@ namespace MelmeNex
             menuSlide.Init(menu2);
             menuSlide.SetFirstMenu(menu2);
 
+            bSettingViewBuilt = false;
+
             SetLoggedOn(false);
             SetInfoHasBeenRead(false, InfoSource.INFO_SOURCE_NOT_SET);
         }
@@ -195,6 +197,24 @@ namespace MelmeNex
             {
                 SaveAdminSetting();
 
+                // LAN and offsite have different menus and log-ons: start again from none.
+                if (configDia.ResetInterfaceRequired())
+                {
+                    ClearMenus();
+                }
+            }
+        }
+
+        void OnLanguageText(object sender, MouseButtonEventArgs e)
+        {
+            LanguageDia dia = new LanguageDia();
+            dia.ShowDialog();
+            if (dia.diaOk)
+            {
+                // The constructor applies the saved language at the next start.
+                adminSettings.language = GetLanguageCodeFromName(dia.lang);
+                SaveAdminSetting();
+                LanguageText.Text = MelmeNex.Properties.Resources.LanguageString + ": " + GetFullLanguageNameFromLanguageCode(adminSettings.language);
             }
         }
 

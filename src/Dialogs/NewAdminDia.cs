@@ -74,13 +74,24 @@ namespace MelmeNex.Dialogs
             originalUser.name = editUser.name;
             originalUser.pin = editUser.pin;
             originalUser.userLevel = editUser.userLevel;
+            originalUser.sPass = editUser.sPass;
+            originalUser.pass = editUser.pass;
             editUser.name = AdminNameControl.tBox.Text;
+            // A stored administrator is already hashed; clearing the hash lets SaveUser hash a
+            // changed password.
+            if (editUser.pin != AdminPasswordControl.tBox.Text)
+            {
+                editUser.sPass = null;
+                editUser.pass = null;
+            }
             editUser.pin = AdminPasswordControl.tBox.Text;
             if (!app.CheckEditUserOk(editUser, ref errorMessage))
             {
                 editUser.userLevel = originalUser.userLevel;
                 editUser.name = originalUser.name;
                 editUser.pin = originalUser.pin;
+                editUser.sPass = originalUser.sPass;
+                editUser.pass = originalUser.pass;
                 errorText.Text = errorMessage;
                 return;
             }
@@ -113,8 +124,7 @@ namespace MelmeNex.Dialogs
         }
 
         /// <summary>
-        /// Validates a new administrator with the level fixed to Administrator. The user is not
-        /// saved here.
+        /// Validates a new administrator with the level fixed to Administrator, then saves it.
         /// </summary>
         private void OnOkButton(object sender, RoutedEventArgs e)
         {
@@ -142,6 +152,7 @@ namespace MelmeNex.Dialogs
                 return;
             }
             newUser.modified = true;
+            app.SaveUser(newUser);
             this.DialogResult = true;
             this.Close();
         }
