@@ -1143,8 +1143,5 @@ namespace MelmeNex
         {
             pApp.appSettings.allowPrinterHelp = !pApp.appSettings.allowPrinterHelp;
         }
-        void LANLogOn(bool logOn) { }
-        bool OpenClient(bool logOn, bool readSettings) { return false; }
-        void syncButton_Click(object sender, RoutedEventArgs e) { }
     }
 }

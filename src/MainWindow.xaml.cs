@@ -376,40 +376,48 @@ namespace MelmeNex
                 SetInfoHasBeenRead(true, infoSource, settingsFileStr);
 
                 settingsViewData = new SettingsViewData();
-                pApp.keyOperationInfo = ss.keyOperator;
-                pApp.appSettings = ss.allUsersSettings;
-                
-                pApp.users = new Users();
-                if (ss.userList != null)
-                {
-                    foreach (User user in ss.userList)
-                    {
-                        pApp.users.AddUser(user);
-                    }
-                }
-
-                if (ss.presetList != null)
-                {
-                    pApp.presets.PresetsList = ss.presetList;
-                }
-
-                if (ss.folderTree != null)
-                {
-                    try
-                    {
-                        BinaryFormatter binaryFormatter = new BinaryFormatter();
-                        Stream modelStream = new MemoryStream(ss.folderTree);
-                        treeList = (List<MyTreeNode<string>>)binaryFormatter.Deserialize(modelStream);
-                    }
-                    catch
-                    { 
-                    }
-                }
+                ApplySettings(ss);
 
                 BuildLHSMenu();
             }
 
             return bRC;
+        }
+
+        /// <summary>
+        /// Takes read settings, from a file or from the controller, into the program.
+        /// </summary>
+        void ApplySettings(SaveSettings ss)
+        {
+            pApp.keyOperationInfo = ss.keyOperator;
+            pApp.appSettings = ss.allUsersSettings;
+            
+            pApp.users = new Users();
+            if (ss.userList != null)
+            {
+                foreach (User user in ss.userList)
+                {
+                    pApp.users.AddUser(user);
+                }
+            }
+
+            if (ss.presetList != null)
+            {
+                pApp.presets.PresetsList = ss.presetList;
+            }
+
+            if (ss.folderTree != null)
+            {
+                try
+                {
+                    BinaryFormatter binaryFormatter = new BinaryFormatter();
+                    Stream modelStream = new MemoryStream(ss.folderTree);
+                    treeList = (List<MyTreeNode<string>>)binaryFormatter.Deserialize(modelStream);
+                }
+                catch
+                { 
+                }
+            }
         }
 
         void OnDownloadFromMFPButton(object sender, RoutedEventArgs e)
