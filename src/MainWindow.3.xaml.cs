@@ -172,12 +172,12 @@ namespace MelmeNex
             SetClientCredentials(dia.UserNameControl.tBox.Text, dia.PasswordControl.tBox.Password, address, portStr);
 
             bool listsChanged = false;
-            if (!adminSettings.mfpIpAdresses.Contains(address))
+            if (address != "" && !adminSettings.mfpIpAdresses.Contains(address))
             {
                 adminSettings.mfpIpAdresses.Add(address);
                 listsChanged = true;
             }
-            if (!adminSettings.ports.Contains(portStr))
+            if (portStr != "" && !adminSettings.ports.Contains(portStr))
             {
                 adminSettings.ports.Add(portStr);
                 listsChanged = true;

@@ -31,7 +31,8 @@ namespace MFPAdminInterface
                 output.Write(check, 0, check.Length);
                 using (CryptoStream cs = new CryptoStream(output, aes.CreateEncryptor(), CryptoStreamMode.Write))
                 {
-                    cs.Write(input.GetBuffer(), 0, (int)input.Length);
+                    byte[] data = input.ToArray();
+                    cs.Write(data, 0, data.Length);
                     cs.FlushFinalBlock();
                 }
             }
