@@ -284,6 +284,10 @@ namespace MelmeNex
                 var quality = new MenuSelection();
                 quality.title.Text = MelmeNex.Properties.Resources.QualityString + ": ";
                 BindTextBlock(quality.title2, "presetQualityString");
+                quality.OnwardArrow.Visibility = Visibility.Visible;
+                quality.hitButton.Click += new RoutedEventHandler(OnPresetQuality);
+                quality.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+                thisMenu.scrollerPanel.Children.Add(quality);
             }
 
             BindTextBlock(thisMenu.ScrollerTitle.title, "editPresetName");
@@ -357,6 +361,32 @@ namespace MelmeNex
                     userMenuSelection.selected = false;
                     globalMenuSelection.selected = true;
                 }
+            }
+
+            SlideLeft(menu6);
+        }
+
+        /// <summary>
+        /// Sixth-level picker for the default quality of a preset that is not a long-scan preset.
+        /// Each row's title is the name presetQualityString shows; the current quality is marked.
+        /// </summary>
+        private void OnPresetQuality(object sender, RoutedEventArgs e)
+        {
+            menu6 = new ListMenuView("PRESETS");
+            var thisMenu = menu6 as ListMenuView;
+
+            thisMenu.BackButton.Visibility = Visibility.Visible;
+            thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu5);
+            thisMenu.title.Text = MelmeNex.Properties.Resources.QualityString;
+
+            foreach (QUALITY_SETTING quality in new[] { QUALITY_SETTING.QUALITY_LOW, QUALITY_SETTING.QUALITY_STANDARD, QUALITY_SETTING.QUALITY_HIGH })
+            {
+                var qualityMenuSelection = new MenuSelection();
+                qualityMenuSelection.title.Text = quality.ToString();
+                qualityMenuSelection.selected = settingsViewData.currentEditPreset.defaultQuality == quality;
+                qualityMenuSelection.hitButton.Click += new RoutedEventHandler(OnPresetDefaultQualitySelected);
+                qualityMenuSelection.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+                thisMenu.scrollerPanel.Children.Add(qualityMenuSelection);
             }
 
             SlideLeft(menu6);
