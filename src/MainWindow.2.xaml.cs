@@ -1066,7 +1066,12 @@ namespace MelmeNex
                 {
                     Window dlg = isAdmin ? (Window)new NewAdminDia(name) : new NewUserDialog(treeList, name);
                     if (dlg.ShowDialog() == true)
+                    {
+                        // A rename deletes the old name in the program; the controller drops it too.
+                        if (!pApp.users.usersList.Exists(u => u.name == name))
+                            deleteUserList.Add(name);
                         FillUserRows(userRows);
+                    }
                 };
                 userRows.Children.Add(userMS);
             }

@@ -314,8 +314,9 @@ namespace MelmeNex
                     UpdatePresets(aes);
                     DeletePresets(aes);
                     UpdateKeyOperatorInfo(aes);
-                    UpdateUsers(aes);
 
+                    // Deletes go before UpdateUsers, so a name deleted or renamed away and then
+                    // given to a user again is sent after its delete, not lost.
                     foreach (string userName in deleteUserList)
                     {
                         byte[] message = System.Text.Encoding.UTF8.GetBytes(userName);
@@ -329,6 +330,7 @@ namespace MelmeNex
                             AdminService.DeleteUser(encryptedStream.ToArray());
                         }
                     }
+                    UpdateUsers(aes);
                 }
                 pApp.ClearDeletePresetList();
                 deleteUserList.Clear();
