@@ -1068,7 +1068,7 @@ namespace MelmeNex
                     if (dlg.ShowDialog() == true)
                     {
                         // A rename deletes the old name in the program; the controller drops it too.
-                        if (!pApp.users.usersList.Exists(u => u.name == name))
+                        if (pApp.users.GetUserInfo(name) == null)
                             deleteUserList.Add(name);
                         FillUserRows(userRows);
                     }
