@@ -411,11 +411,13 @@ namespace MelmeNex
                 try
                 {
                     BinaryFormatter binaryFormatter = new BinaryFormatter();
+                    binaryFormatter.Binder = new MyTreeNodeBinder();
                     Stream modelStream = new MemoryStream(ss.folderTree);
                     treeList = (List<MyTreeNode<string>>)binaryFormatter.Deserialize(modelStream);
                 }
                 catch
                 { 
+                    treeList = null;
                 }
             }
         }

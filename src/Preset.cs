@@ -173,6 +173,15 @@ namespace MelmeNex
             this.scanToCloud = copyFrom.scanToCloud;
             this.scanToEmail = copyFrom.scanToEmail;
 
+            this.presetDisplayed = copyFrom.presetDisplayed;
+            this.isFavorite = copyFrom.isFavorite;
+            this.isFavoritePowerUser = copyFrom.isFavoritePowerUser;
+            this.folderIsTemporary = copyFrom.folderIsTemporary;
+            this.scanBrightness = copyFrom.scanBrightness;
+            this.scanGamma = copyFrom.scanGamma;
+            this.embedOutputProfile = copyFrom.embedOutputProfile;
+            this.inputIccProfile = copyFrom.inputIccProfile;
+
             // Names are copied into this preset's own list, so editing the copy's lists leaves the
             // source's lists unchanged.
             if (copyFrom.displayOffUserList.Count > 0)
@@ -468,20 +477,16 @@ namespace MelmeNex
         {
             string filename = Path.Combine(folder, folder, preset.PresetName + "_" + preset.type.ToString() + ".off");
             XmlSerializer serializer = new XmlSerializer(typeof(List<string>));
-            // An empty hidden-user list writes nothing, so an old .off file stays on disk and its
-            // names return on the next load.
-            if (preset.displayOffUserList.Count > 0)
+            // An empty hidden-user list is written too, so no old names come back on the next load.
+            try
             {
-                try
+                using (FileStream fs = File.Open(filename, System.IO.FileMode.Create))
                 {
-                    using (FileStream fs = File.Open(filename, System.IO.FileMode.Create))
-                    {
-                        serializer.Serialize(fs, preset.displayOffUserList);
-                        fs.Flush();
-                    }
+                    serializer.Serialize(fs, preset.displayOffUserList);
+                    fs.Flush();
                 }
-                catch { }
             }
+            catch { }
             serializer = new XmlSerializer(typeof(bool));
             if (preset.level == PresetLevel.FACTORY_PRESET)
             {
@@ -512,8 +517,8 @@ namespace MelmeNex
             }
 
             serializer = new XmlSerializer(typeof(List<string>));
-            // An empty favourites list likewise leaves any earlier .ufav file in place.
-            if ((preset.level == PresetLevel.FACTORY_PRESET) && (preset.favouriteList.Count > 0))
+            // An empty favourites list is written likewise.
+            if (preset.level == PresetLevel.FACTORY_PRESET)
             {
                 filename = Path.Combine(folder, folder, preset.PresetName + "_" + preset.type.ToString() + ".ufav");
                 try

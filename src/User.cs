@@ -350,6 +350,7 @@ namespace MelmeNex
             userEmailPasswordSec = u.userEmailPasswordSec;
 
             useScanFolderInfo = u.useScanFolderInfo;
+            activeDirectoryUseHomeDirectory = u.activeDirectoryUseHomeDirectory;
 
             useNetworkFolder = u.useNetworkFolder;
             userfoldershareType = u.userfoldershareType;

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
 using MelmeNex;
 using Xunit;
 
@@ -81,6 +83,50 @@ namespace MelmeNex.Tests
             preset.RemoveFromOFFList("bob");
             preset.RemoveFromOFFList("nobody");
             Assert.Equal(new[] { "eve" }, preset.displayOffUserList);
+        }
+
+        [Fact]
+        public void CopyConstructor_KeepsDisplayFavouriteFolderAndImageSettings()
+        {
+            Preset source = new Preset
+            {
+                presetDisplayed = false, isFavorite = true, isFavoritePowerUser = true, folderIsTemporary = true,
+                scanBrightness = 8, scanGamma = 2.2, embedOutputProfile = true, inputIccProfile = "scanner.icc",
+            };
+
+            Preset copy = new Preset(source);
+
+            Assert.False(copy.presetDisplayed);
+            Assert.True(copy.isFavorite && copy.isFavoritePowerUser && copy.folderIsTemporary && copy.embedOutputProfile);
+            Assert.Equal(8, copy.scanBrightness);
+            Assert.Equal(2.2, copy.scanGamma);
+            Assert.Equal("scanner.icc", copy.inputIccProfile);
+        }
+
+        [Fact]
+        public void SaveUserListForFactoryPreset_EmptiedListsReplaceTheOldFiles()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            Preset preset = Make("F", PresetLevel.FACTORY_PRESET);
+            preset.AddToDisplayOFFList("bob");
+            preset.favouriteList.Add("eve");
+            Presets presets = new Presets();
+            presets.SaveUserListForFactoryPreset(preset, folder);
+
+            preset.RemoveFromOFFList("bob");
+            preset.favouriteList.Clear();
+            presets.SaveUserListForFactoryPreset(preset, folder);
+
+            XmlSerializer serializer = new XmlSerializer(typeof(List<string>));
+            foreach (string ending in new[] { ".off", ".ufav" })
+            {
+                using (FileStream fs = File.OpenRead(Path.Combine(folder, "F_SCAN_PRESET" + ending)))
+                {
+                    Assert.Empty((List<string>)serializer.Deserialize(fs));
+                }
+            }
+            Directory.Delete(folder, true);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using System.Text;
@@ -95,7 +96,7 @@ namespace MelmeNex.Tests
         }
 
         [Fact]
-        public void FolderTree_RoundTripsThroughBinaryFormatter()
+        public void FolderTree_RoundTripsThroughBinaryFormatterAndRefusesOtherTypes()
         {
             MyTreeNode<string> root = new MyTreeNode<string>(@"D:\MFP\");
             MyTreeNode<string> scans = new MyTreeNode<string>("Scans");
@@ -104,10 +105,16 @@ namespace MelmeNex.Tests
 
             MemoryStream ms = new MemoryStream();
             new BinaryFormatter().Serialize(ms, new List<MyTreeNode<string>> { root });
-            List<MyTreeNode<string>> tree = (List<MyTreeNode<string>>)new BinaryFormatter().Deserialize(new MemoryStream(ms.ToArray()));
+            BinaryFormatter treeReader = new BinaryFormatter { Binder = new MyTreeNodeBinder() };
+            List<MyTreeNode<string>> tree = (List<MyTreeNode<string>>)treeReader.Deserialize(new MemoryStream(ms.ToArray()));
 
             Assert.Equal(@"D:\MFP\", tree[0].Name);
             Assert.Equal("2026", tree[0].Children[0].Children[0].Name);
+
+            // A blob of any other type is refused before an object of it is made.
+            ms = new MemoryStream();
+            new BinaryFormatter().Serialize(ms, new List<string> { "x" });
+            Assert.Throws<SerializationException>(() => treeReader.Deserialize(new MemoryStream(ms.ToArray())));
         }
     }
 }

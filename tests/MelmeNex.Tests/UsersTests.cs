@@ -30,5 +30,12 @@ namespace MelmeNex.Tests
             Assert.Null(users.GetUserInfo("Bob"));
             Assert.Null(users.GetUserInfo(null));
         }
+
+        [Fact]
+        public void CopyConstructor_KeepsTheHomeDirectoryFlag()
+        {
+            User copy = new User(new User { name = "bob", activeDirectoryUseHomeDirectory = true });
+            Assert.True(copy.activeDirectoryUseHomeDirectory);
+        }
     }
 }
