@@ -78,7 +78,7 @@ namespace MelmeNex
 
         // http://msdn.microsoft.com/en-us/library/windows/desktop/aa385413(v=vs.85).aspx
         [DllImport("mpr.dll", EntryPoint = "WNetAddConnection2W")]
-        static extern int WNetAddConnection2W(NetResource netResource,
+        static extern int WNetAddConnection2W(ref NetResource netResource,
             [MarshalAs(UnmanagedType.LPWStr)] string password,
             [MarshalAs(UnmanagedType.LPWStr)] string username, int flags);
 
@@ -189,7 +189,7 @@ namespace MelmeNex
 
                 // LocalName is left null, so no drive letter is mapped; flags 0 keeps the
                 // connection out of the user profile.
-                int result = ConnectToSharedFolder.WNetAddConnection2W(netResource, credentials.Password, userNameCredential, 0);
+                int result = ConnectToSharedFolder.WNetAddConnection2W(ref netResource, credentials.Password, userNameCredential, 0);
                 // An existing connection made with other credentials counts as success, so the
                 // share stays on those credentials and no message is shown.
                 if (result == 1219)
@@ -223,6 +223,7 @@ namespace MelmeNex
         public void Dispose()
         {
             Dispose(true);
+            GC.SuppressFinalize(this);
         }
 
         public void Close()

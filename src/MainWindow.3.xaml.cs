@@ -26,7 +26,7 @@ namespace MelmeNex
             xmlSerializer.Serialize(mStream, pApp.appSettings);
             mStream.Seek(0, SeekOrigin.Begin);
 
-            byte[] message = mStream.GetBuffer();
+            byte[] message = mStream.ToArray();
 
             using (var encryptedTransform = aes.CreateEncryptor(aes.Key, aes.IV))
             {
@@ -57,7 +57,7 @@ namespace MelmeNex
                         xmlSerializer.Serialize(mStream, presets);
                         mStream.Seek(0, SeekOrigin.Begin);
 
-                        byte[] message = mStream.GetBuffer();
+                        byte[] message = mStream.ToArray();
                         
                         using (var encryptedTransform = aes.CreateEncryptor(aes.Key, aes.IV))
                         {
@@ -75,7 +75,9 @@ namespace MelmeNex
                 }
             }
             catch
-            { }
+            {
+                throw;
+            }
         }
 
         private void DeletePresets(Aes aes)
@@ -92,7 +94,7 @@ namespace MelmeNex
                         xmlSerializer.Serialize(mStream, presets);
                         mStream.Seek(0, SeekOrigin.Begin);
 
-                        byte[] message = mStream.GetBuffer();
+                        byte[] message = mStream.ToArray();
 
                         using (var encryptedTransform = aes.CreateEncryptor(aes.Key, aes.IV))
                         {
@@ -110,7 +112,9 @@ namespace MelmeNex
                 }
             }
             catch
-            { }
+            {
+                throw;
+            }
         }
 
         private void UpdateKeyOperatorInfo(Aes aes)
@@ -120,7 +124,7 @@ namespace MelmeNex
             xmlSerializer.Serialize(mStream, pApp.keyOperationInfo);
             mStream.Seek(0, SeekOrigin.Begin);
 
-            byte[] message = mStream.GetBuffer();
+            byte[] message = mStream.ToArray();
 
             AdminService.UpdateKeyOperatorInfo(message);
         }
@@ -137,7 +141,7 @@ namespace MelmeNex
                     xmlSerializer.Serialize(mStream, user);
                     mStream.Seek(0, SeekOrigin.Begin);
 
-                    byte[] message = mStream.GetBuffer();
+                    byte[] message = mStream.ToArray();
 
                     using (var encryptedTransform = aes.CreateEncryptor(aes.Key, aes.IV))
                     {

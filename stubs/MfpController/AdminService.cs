@@ -206,13 +206,11 @@ namespace MfpController
         }
 
         /// <summary>
-        /// The program sends its XML followed by the zero bytes of its buffer; they are cut off.
+        /// The program sends just its XML, with no bytes after it.
         /// </summary>
         static T Read<T>(byte[] xml)
         {
-            int length = xml.Length;
-            while (length > 0 && xml[length - 1] == 0) length--;
-            return (T)new XmlSerializer(typeof(T)).Deserialize(new MemoryStream(xml, 0, length));
+            return (T)new XmlSerializer(typeof(T)).Deserialize(new MemoryStream(xml));
         }
     }
 }
