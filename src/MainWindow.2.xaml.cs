@@ -744,6 +744,7 @@ namespace MelmeNex
                 {
                     autoSecurityUpdatesSwitch.onSwitchVB.Visibility = Visibility.Visible;
                     autoSecurityUpdatesSwitch.IsEnabled = true;
+                    autoSecurityUpdatesSwitch.hitButton.IsEnabled = true;
                 }
             }
         }
@@ -1019,7 +1020,7 @@ namespace MelmeNex
             newUserMS.title.Text = MelmeNex.Properties.Resources.NewUserString;
             newUserMS.hitButton.Click += (s, args) =>
             {
-                if (new NewUserDialog(treeList).ShowDialog() == true)
+                if (new NewUserDialog(treeList ?? new List<MFPAdminInterface.MyTreeNode<string>>()).ShowDialog() == true)
                     FillUserRows(userRows);
             };
             thisMenu.scrollerPanel.Children.Add(newUserMS);
@@ -1064,7 +1065,7 @@ namespace MelmeNex
                 userMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
                 userMS.hitButton.Click += (s, args) =>
                 {
-                    Window dlg = isAdmin ? (Window)new NewAdminDia(name) : new NewUserDialog(treeList, name);
+                    Window dlg = isAdmin ? (Window)new NewAdminDia(name) : new NewUserDialog(treeList ?? new List<MFPAdminInterface.MyTreeNode<string>>(), name);
                     if (dlg.ShowDialog() == true)
                     {
                         // A rename deletes the old name in the program; the controller drops it too.

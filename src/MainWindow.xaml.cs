@@ -312,7 +312,10 @@ namespace MelmeNex
 
             if (result==true)
             {
-                ReadFile(dlg.FileName, InfoSource.INFO_SOURCE_FILE);
+                if (!ReadFile(dlg.FileName, InfoSource.INFO_SOURCE_FILE))
+                {
+                    MessageBox.Show(MelmeNex.Properties.Resources.DataTransferFailedString);
+                }
             }
        }
 
@@ -553,7 +556,10 @@ namespace MelmeNex
 
             if (result == true)
             {
-                SaveSettingstoDisk(dlg.FileName);
+                if (!SaveSettingstoDisk(dlg.FileName))
+                {
+                    MessageBox.Show(MelmeNex.Properties.Resources.DataTransferFailedString);
+                }
             }
         }
 
@@ -694,6 +700,7 @@ namespace MelmeNex
             }
             catch
             {
+                MessageBox.Show(MelmeNex.Properties.Resources.DataTransferFailedString);
             }
         }
 
