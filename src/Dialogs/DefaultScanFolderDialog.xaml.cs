@@ -176,8 +176,10 @@ namespace MelmeNex.Dialogs {
                 pApp.appSettings.defaultNetworkServer = Server.tBox.Text;
                 pApp.appSettings.defaultNetworkScanFolder = ServerDirectory.tBox.Text;
                 pApp.appSettings.defaultUserCredenatialsName = UserServerName.tBox.Text;
-                // The password box text is written back whether or not it was enabled.
-                pApp.appSettings.defaultUserCredentialsPasswordSec = UserServerPassword.tBox.Password;
+                // The password is written back only after Change Password enabled its box.
+                if (UserServerPassword.tBox.IsEnabled) {
+                    pApp.appSettings.defaultUserCredentialsPasswordSec = UserServerPassword.tBox.Password;
+                }
                 pApp.appSettings.defaultUserCredentialsDomain = Domain.tBox.Text;
                 pApp.appSettings.defaultFoldershareType = fst;
             } else {

@@ -92,6 +92,7 @@ namespace MelmeNex.Dialogs
             {
                 // Clearing the settings lets the next OK try the file again with new input.
                 ss = null;
+                MessageBox.Show(Properties.Resources.DataTransferFailedString);
             }
         }
     }

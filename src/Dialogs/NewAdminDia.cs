@@ -56,6 +56,12 @@ namespace MelmeNex.Dialogs
         /// </summary>
         private void OnOkEditAdmin(object sender, RoutedEventArgs e)
         {
+            // A name that was not found has no user to edit, so the typed one is added.
+            if (editUser == null)
+            {
+                OnOkButton(sender, e);
+                return;
+            }
             var isContainSpaces = CheckNameForSpaces();
             if (string.IsNullOrEmpty(this.AdminNameControl.tBox.Text) || !isContainSpaces)
             {

@@ -222,6 +222,7 @@ namespace MelmeNex.Dialogs
                     if (app.appSettings.allowLocalFolderBrowsing == false)
                     {
                         userLocalHomeDirectory.title.Text = app.restrictedScanFolder + MelmeNex.Properties.Resources.ScanString;
+                        homeFolder = userLocalHomeDirectory.title.Text;
                     }
                 }
             }
@@ -239,7 +240,7 @@ namespace MelmeNex.Dialogs
                 {
                     userLocalHomeDirectory.title.Text = app.appSettings.defaultScanFolder;
                 }
-                homeFolder = app.appSettings.defaultScanFolder;
+                homeFolder = userLocalHomeDirectory.title.Text;
                 serverType.lBox.SelectedIndex = 0;
             }
             userLocalHomeDirectory.hitButton.Click += OnSelectFolder;
@@ -593,7 +594,11 @@ namespace MelmeNex.Dialogs
                                 editUser.networkScanFolder = ServerDirectory.tBox.Text;
                                 editUser.baseNetworkFolder = ServerDirectory.tBox.Text;
                                 editUser.userCredenatialsName = UserServerName.tBox.Text;
-                                editUser.userCredentialsPasswordSec = UserServerPassword.tBox.Password;
+                                // The box starts empty, so an untouched one keeps the stored password.
+                                if (UserServerPassword.tBox.Password != "")
+                                {
+                                    editUser.userCredentialsPasswordSec = UserServerPassword.tBox.Password;
+                                }
                                 editUser.userCredentialsDomain = Domain.tBox.Text;
                                 editUser.userfoldershareType = fst;
                             }

@@ -235,7 +235,7 @@ namespace MelmeNex.Dialogs
                 {
                     if (string.IsNullOrWhiteSpace(remoteServerLocalFolder))
                     {
-                        MessageBox.Show(MelmeNex.Properties.Resources.ErrorEmptyServerNameString, null, MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
+                        MessageBox.Show(MelmeNex.Properties.Resources.ErrorString + ": " + MelmeNex.Properties.Resources.MFPSystemFolderLocationString, null, MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
                         return;
                     }
 

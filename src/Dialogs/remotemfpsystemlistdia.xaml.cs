@@ -92,8 +92,7 @@ namespace MelmeNex.Dialogs
                                                           mw.adminSettings.remoteAdminFolderCredenatialsName,
                                                           SecString.Decrypt(mw.adminSettings.remoteAdminFolderCredentialsPasswordSec),
                                                           mw.adminSettings.remoteAdminFolderCredentialsFolderDomain);
-                        // If the login fails, nothing is posted back, so the title keeps the wait
-                        // text and the list stays empty.
+                        // A failed login, like a failed scan, shows the transfer-failed message.
                         if (loggedon)
                         {
                             try
@@ -111,8 +110,12 @@ namespace MelmeNex.Dialogs
                             }
                             catch (Exception)
                             {
-                                return;
+                                UpdateServerUIList(1, new List<string>());
                             }
+                        }
+                        else
+                        {
+                            UpdateServerUIList(1, new List<string>());
                         }
                     }
                 }
@@ -122,8 +125,17 @@ namespace MelmeNex.Dialogs
 
                     int errNumber = 0;
                     serverPath = mw.adminSettings.remoteAdminFolderLocalFolder;
-                    // get valid mfp system directories
-                    List<string> directories = GetRemoteSystems(serverPath);
+                    // get valid mfp system directories; a folder that is not set or not there
+                    // has none
+                    List<string> directories;
+                    try
+                    {
+                        directories = GetRemoteSystems(serverPath);
+                    }
+                    catch (Exception)
+                    {
+                        directories = new List<string>();
+                    }
                     if (directories.Count == 0)
                     {
                         errNumber = 1;

@@ -117,7 +117,7 @@ namespace MelmeNex.Dialogs
                 // saved value is left as it is.
                 if(UserServerPassword.IsEnabled)
                 {
-                    pApp.appSettings.updateServerCredentialsPasswordSec = UserServerPassword.tBox.Password;
+                    pApp.appSettings.updateServerCredentialsPasswordSec = SecString.Encrypt(UserServerPassword.tBox.Password);
                 }
 
                 pApp.appSettings.updateServerCredentialsDomain = Domain.tBox.Text;
