@@ -945,8 +945,7 @@ namespace MelmeNex
             scanFolderMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
             scanFolderMS.hitButton.Click += (s, args) =>
             {
-                // SelectMFPLocalFolder enumerates the tree, so it gets an empty one when none was read.
-                var dlg = new DefaultScanFolderDialog(treeList ?? new List<MFPAdminInterface.MyTreeNode<string>>());
+                var dlg = new DefaultScanFolderDialog(treeList);
                 if (dlg.ShowDialog() == true)
                 {
                     pApp.presets.OnDefaultScanFolderChanged(GetDefaultScanFolder());
@@ -1020,7 +1019,7 @@ namespace MelmeNex
             newUserMS.title.Text = MelmeNex.Properties.Resources.NewUserString;
             newUserMS.hitButton.Click += (s, args) =>
             {
-                if (new NewUserDialog(treeList ?? new List<MFPAdminInterface.MyTreeNode<string>>()).ShowDialog() == true)
+                if (new NewUserDialog(treeList).ShowDialog() == true)
                     FillUserRows(userRows);
             };
             thisMenu.scrollerPanel.Children.Add(newUserMS);
@@ -1065,7 +1064,7 @@ namespace MelmeNex
                 userMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
                 userMS.hitButton.Click += (s, args) =>
                 {
-                    Window dlg = isAdmin ? (Window)new NewAdminDia(name) : new NewUserDialog(treeList ?? new List<MFPAdminInterface.MyTreeNode<string>>(), name);
+                    Window dlg = isAdmin ? (Window)new NewAdminDia(name) : new NewUserDialog(treeList, name);
                     if (dlg.ShowDialog() == true)
                     {
                         // A rename deletes the old name in the program; the controller drops it too.

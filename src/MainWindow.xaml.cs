@@ -38,7 +38,8 @@ namespace MelmeNex
 
         EventHandler storyBoardComplete;
 
-        List<MyTreeNode<string>> treeList;
+        // Empty until a folder tree is read; the folder pickers enumerate it.
+        List<MyTreeNode<string>> treeList = new List<MyTreeNode<string>>();
         SettingsViewData settingsViewData;
 
         bool bSettingViewBuilt = false;
@@ -420,7 +421,7 @@ namespace MelmeNex
                 }
                 catch
                 { 
-                    treeList = null;
+                    treeList = new List<MyTreeNode<string>>();
                 }
             }
         }
