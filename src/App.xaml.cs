@@ -16,7 +16,7 @@ namespace MelmeNex
         internal Users users = new Users();
         internal Presets presets = new Presets();        
         internal List<Preset> deletePresetList = new List<Preset>();
-        internal KeyOperatorInformation keyOperationInfo = new KeyOperatorInformation();
+        internal KeyOperatorInformation keyOperatorInfo = new KeyOperatorInformation();
 
         public string BooltoOnOffStr(bool v)
         {
@@ -96,11 +96,11 @@ namespace MelmeNex
         #region Key Operator Info
         internal void SaveKeyOperatorInformation(KeyOperatorInformation keyOp)
         {
-            keyOperationInfo = keyOp;
+            keyOperatorInfo = keyOp;
         }
         internal KeyOperatorInformation LoadKeyOperatorInfo()
         {
-            return keyOperationInfo;
+            return keyOperatorInfo;
         }
         #endregion
         #region Users
@@ -268,13 +268,13 @@ namespace MelmeNex
         public bool CheckForUserNameForBadChars(char ch)
         {
             var valid = CheckValidFileChar(ch);
-            // Despite its name, this array lists the extra characters rejected in user names, on
-            // top of those rejected by CheckValidFileChar.
-            var validChars = new[] {
+            // The extra characters rejected in user names, on top of those rejected by
+            // CheckValidFileChar.
+            var invalidChars = new[] {
                 '#',',','+','"','<','>',';','/','\\','[',']',':','|','=','*','?','(',')','£','{','}'
             };
             if (!valid) return false;
-            if (validChars.Contains(ch)) valid = false;
+            if (invalidChars.Contains(ch)) valid = false;
             return valid;
         }
         public bool IsValidEmailAddress(string email)

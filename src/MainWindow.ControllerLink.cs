@@ -121,7 +121,7 @@ namespace MelmeNex
         {
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(KeyOperatorInformation));
             MemoryStream mStream = new MemoryStream();
-            xmlSerializer.Serialize(mStream, pApp.keyOperationInfo);
+            xmlSerializer.Serialize(mStream, pApp.keyOperatorInfo);
             mStream.Seek(0, SeekOrigin.Begin);
 
             byte[] message = mStream.ToArray();
@@ -226,8 +226,8 @@ namespace MelmeNex
 
                     using (Aes aes = Aes.Create())
                     {
-                        outK1 = aes.Key;
-                        outK2 = aes.IV;
+                        sessionKey = aes.Key;
+                        sessionIV = aes.IV;
                     }
 
                     bool loggedOn;
@@ -235,7 +235,7 @@ namespace MelmeNex
                     {
                         rsa.ImportParameters(rsaKeyInfo);
                         passBytes = rsa.Encrypt(System.Text.Encoding.UTF8.GetBytes(adminPassword), true);
-                        loggedOn = service.LogOn(adminName, passBytes, rsa.Encrypt(outK1, true), rsa.Encrypt(outK2, true));
+                        loggedOn = service.LogOn(adminName, passBytes, rsa.Encrypt(sessionKey, true), rsa.Encrypt(sessionIV, true));
                     }
                     if (!loggedOn)
                     {
@@ -279,8 +279,8 @@ namespace MelmeNex
         Aes CreateSessionAes()
         {
             Aes aes = Aes.Create();
-            aes.Key = outK1;
-            aes.IV = outK2;
+            aes.Key = sessionKey;
+            aes.IV = sessionIV;
             return aes;
         }
 

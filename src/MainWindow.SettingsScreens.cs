@@ -254,18 +254,16 @@ namespace MelmeNex
             }
             thisMenu.scrollerPanel.Children.Add(isFavourite);
 
-            // The isFavourite variable is reused here for the Display switch, which is a separate
-            // control.
-            isFavourite = new MenuSelectionSwitch();
-            isFavourite.SetTitleText(MelmeNex.Properties.Resources.DisplayString + ": ", MaxSwitchTextSize, true, true);
-            isFavourite.hitButton.Click += new RoutedEventHandler(OnSetPresetDisplayed);
+            var isDisplayed = new MenuSelectionSwitch();
+            isDisplayed.SetTitleText(MelmeNex.Properties.Resources.DisplayString + ": ", MaxSwitchTextSize, true, true);
+            isDisplayed.hitButton.Click += new RoutedEventHandler(OnSetPresetDisplayed);
             bool value = false;
             if(settingsViewData.currentEditPreset.presetDisplayed)
             {
                 value = true;
             }
-            isFavourite.SetSwitch(value);
-            thisMenu.scrollerPanel.Children.Add(isFavourite);
+            isDisplayed.SetSwitch(value);
+            thisMenu.scrollerPanel.Children.Add(isDisplayed);
 
             var globalUserPreset = new MenuSelection();
             globalUserPreset.OnwardArrow.Visibility = Visibility.Visible;
@@ -646,17 +644,17 @@ namespace MelmeNex
             thisMenu.BackButton.Visibility = Visibility.Visible;
             thisMenu.BackButton.hitButton.Click += new RoutedEventHandler(OnBackButtonToMenu3);
 
-            var autoMS = new MenuSelection();
-            autoMS.title.Text = MelmeNex.Properties.Resources.OnlineString;
-            autoMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
-            autoMS.hitButton.Click += new RoutedEventHandler(OnAutoUpdatesWebServer);
-            thisMenu.scrollerPanel.Children.Add(autoMS);
+            var webServerMS = new MenuSelection();
+            webServerMS.title.Text = MelmeNex.Properties.Resources.OnlineString;
+            webServerMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            webServerMS.hitButton.Click += new RoutedEventHandler(OnAutoUpdatesWebServer);
+            thisMenu.scrollerPanel.Children.Add(webServerMS);
 
-            var webMS = new MenuSelection();
-            webMS.title.Text  = MelmeNex.Properties.Resources.InternalServerString;
-            webMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
-            webMS.hitButton.Click += new RoutedEventHandler(OnInternalServer);
-            thisMenu.scrollerPanel.Children.Add(webMS);
+            var internalServerMS = new MenuSelection();
+            internalServerMS.title.Text = MelmeNex.Properties.Resources.InternalServerString;
+            internalServerMS.hitButton.Click += new RoutedEventHandler(OnStackItemSelected);
+            internalServerMS.hitButton.Click += new RoutedEventHandler(OnInternalServer);
+            thisMenu.scrollerPanel.Children.Add(internalServerMS);
 
             localServerDetails = new MenuSelection();
             localServerDetails.title.Text = MelmeNex.Properties.Resources.InternalServerSettingsString;
@@ -666,11 +664,11 @@ namespace MelmeNex
 
             if (pApp.appSettings.onlineupdateLocation == ONLINEUPDATE_LOCATION.WEB_SERVER)
             {
-                autoMS.selected = true;
+                webServerMS.selected = true;
             }
             if (pApp.appSettings.onlineupdateLocation == ONLINEUPDATE_LOCATION.INTERNAL_SERVER)
             {
-                webMS.selected = true;
+                internalServerMS.selected = true;
             }
 
            

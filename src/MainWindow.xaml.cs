@@ -63,8 +63,8 @@ namespace MelmeNex
         string port;
         string adminName;
         string adminPassword;
-        static byte[] outK1;
-        static byte[] outK2;
+        static byte[] sessionKey;
+        static byte[] sessionIV;
 
         string offsiteSelectedSystem = "";
 
@@ -327,13 +327,13 @@ namespace MelmeNex
 
             if(infoSource == InfoSource.INFO_SOURCE_AIO) //encrypted and offsite
             {
-                LogOnOffsite logainDia = new LogOnOffsite(settingsFileStr);
+                LogOnOffsite logOnDia = new LogOnOffsite(settingsFileStr);
 
-                bool? bOK = logainDia.ShowDialog();
+                bool? bOK = logOnDia.ShowDialog();
 
                 if (bOK == true)
                 {
-                    ss = logainDia.ss;
+                    ss = logOnDia.ss;
                     bRC = true;
                 }
                 else if (bOK == false)
@@ -393,7 +393,7 @@ namespace MelmeNex
         /// </summary>
         void ApplySettings(SaveSettings ss)
         {
-            pApp.keyOperationInfo = ss.keyOperator;
+            pApp.keyOperatorInfo = ss.keyOperator;
             pApp.appSettings = ss.allUsersSettings;
             
             pApp.users = new Users();
@@ -522,7 +522,7 @@ namespace MelmeNex
             ss.noOfUsers = pApp.users.usersList.Count;
             ss.allUsersSettings = pApp.appSettings;
             ss.presetList = pApp.presets.PresetsList;
-            ss.keyOperator = pApp.keyOperationInfo;
+            ss.keyOperator = pApp.keyOperatorInfo;
             return ss;
         }
 

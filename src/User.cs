@@ -58,7 +58,7 @@ namespace MelmeNex
         string _userCredenatialsName = "";
         string _userCredentialsPasswordSec = "";
         string _userCredentialsDomain = "";
-        string _useSecDesSecString = "";
+        string _userSecDesSecString = "";
 
         public string lastUsedEmailRecipiant = "";
         public string userEmailAddress = "";
@@ -69,10 +69,10 @@ namespace MelmeNex
 
         public string userSecDesSecString
         {
-            get { return _useSecDesSecString; }
+            get { return _userSecDesSecString; }
             set
             {
-                _useSecDesSecString = value;
+                _userSecDesSecString = value;
                 modified = true;
             }
 

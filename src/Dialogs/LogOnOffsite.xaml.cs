@@ -49,8 +49,8 @@ namespace MelmeNex.Dialogs
                             // normally fails here and lands in the catch.
                             EncryptStream.Decrypt(fileStream, ms, PasswordControl.tBox.Password);
                             ms.Seek(0, SeekOrigin.Begin);
-                            System.Xml.Serialization.XmlSerializer xx = new System.Xml.Serialization.XmlSerializer(typeof(SaveSettings));
-                            ss = (SaveSettings)xx.Deserialize(ms);
+                            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SaveSettings));
+                            ss = (SaveSettings)serializer.Deserialize(ms);
 
                             if (ss != null)
                             {

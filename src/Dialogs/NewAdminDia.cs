@@ -62,8 +62,8 @@ namespace MelmeNex.Dialogs
                 OnOkButton(sender, e);
                 return;
             }
-            var isContainSpaces = CheckNameForSpaces();
-            if (string.IsNullOrEmpty(this.AdminNameControl.tBox.Text) || !isContainSpaces)
+            var nameHasNonSpace = NameHasNonSpaceCharacter();
+            if (string.IsNullOrEmpty(this.AdminNameControl.tBox.Text) || !nameHasNonSpace)
             {
                 errorText.Text = Properties.Resources.NameCannotBeEmptyString;
                 return;
@@ -112,10 +112,10 @@ namespace MelmeNex.Dialogs
         }
 
         /// <summary>
-        /// Returns true if the name has at least one character other than a space. Despite its
-        /// name, false means empty or all spaces.
+        /// Returns true if the name has at least one character other than a space; false means
+        /// empty or all spaces.
         /// </summary>
-        private bool CheckNameForSpaces()
+        private bool NameHasNonSpaceCharacter()
         {
             var result = false;
             for (int i = 0; i < AdminNameControl.tBox.Text.Length; i++)
@@ -134,8 +134,8 @@ namespace MelmeNex.Dialogs
         /// </summary>
         private void OnOkButton(object sender, RoutedEventArgs e)
         {
-            var isContainSpaces = CheckNameForSpaces();
-            if (string.IsNullOrEmpty(this.AdminNameControl.tBox.Text) || !isContainSpaces)
+            var nameHasNonSpace = NameHasNonSpaceCharacter();
+            if (string.IsNullOrEmpty(this.AdminNameControl.tBox.Text) || !nameHasNonSpace)
             {
                 errorText.Text = Properties.Resources.NameCannotBeEmptyString;
                 return;

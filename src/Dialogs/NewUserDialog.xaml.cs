@@ -467,19 +467,18 @@ namespace MelmeNex.Dialogs
                     }
                 }
             }
-            // The flag is named the opposite way from what it means: it becomes true once a
-            // character other than a space is found. A name made only of spaces therefore counts
-            // as empty.
-            bool OnlyBlanksInName = false;
+            // The flag becomes true once a character other than a space is found, so a name made
+            // only of spaces counts as empty.
+            bool nameHasNonSpace = false;
             for(int i=0;i< UserNameControl.tBox.Text.Length; i++)
             {
                 if (UserNameControl.tBox.Text[i] != ' ')
                 {
-                    OnlyBlanksInName= true;
+                    nameHasNonSpace= true;
                     break;
                 }
             }
-            if (UserNameControl.tBox.Text == "" || OnlyBlanksInName == false)
+            if (UserNameControl.tBox.Text == "" || nameHasNonSpace == false)
             {
                 errorText.Text = MelmeNex.Properties.Resources.NameCannotBeEmptyString;
             }

@@ -51,18 +51,18 @@ namespace MelmeNex.Dialogs
             UserServerPassword.tBox.FontSize = fontsize;
             Domain.tBox.FontSize = fontsize;
 
-            var mo = (MainWindow)Application.Current.MainWindow;
+            var mainWindow = (MainWindow)Application.Current.MainWindow;
 
-            Server.tBox.Text = mo.adminSettings.remoteAdminNetworkFolderServerName;
-            ServerDirectory.tBox.Text = mo.adminSettings.remoteAdminNetworkFolderSubFolderName;
-            UserServerName.tBox.Text = mo.adminSettings.remoteAdminFolderCredenatialsName;
-            UserServerPassword.tBox.Password = SecString.Decrypt(mo.adminSettings.remoteAdminFolderCredentialsPasswordSec);
-            Domain.tBox.Text = mo.adminSettings.remoteAdminFolderCredentialsFolderDomain;
+            Server.tBox.Text = mainWindow.adminSettings.remoteAdminNetworkFolderServerName;
+            ServerDirectory.tBox.Text = mainWindow.adminSettings.remoteAdminNetworkFolderSubFolderName;
+            UserServerName.tBox.Text = mainWindow.adminSettings.remoteAdminFolderCredenatialsName;
+            UserServerPassword.tBox.Password = SecString.Decrypt(mainWindow.adminSettings.remoteAdminFolderCredentialsPasswordSec);
+            Domain.tBox.Text = mainWindow.adminSettings.remoteAdminFolderCredentialsFolderDomain;
             // This must be read before OnOffsiteButton runs below, because that handler uses it to
             // set the switch and to pick which of the server or local sections is shown.
-            bUseRemoteServerDrive = mo.adminSettings.remoteAdminUseNetworkFolder;
+            bUseRemoteServerDrive = mainWindow.adminSettings.remoteAdminUseNetworkFolder;
             
-            bUseLAN = mo.adminSettings.remoteAdminIsLAN;
+            bUseLAN = mainWindow.adminSettings.remoteAdminIsLAN;
             // This is kept so ResetInterfaceRequired can tell whether the LAN/offsite choice
             // changed while the dialog was open.
             iniatialUseLan = bUseLAN;
@@ -82,8 +82,8 @@ namespace MelmeNex.Dialogs
             
             useLocalDriveSwitch.hitButton.Click += OnLocalDriveSwitch;
 
-            remoteServerLocalFolder = mo.adminSettings.remoteAdminFolderLocalFolder;
-            LocalDriveSection.title.Text = MelmeNex.Properties.Resources.FolderString + ": " + mo.adminSettings.remoteAdminFolderLocalFolder; 
+            remoteServerLocalFolder = mainWindow.adminSettings.remoteAdminFolderLocalFolder;
+            LocalDriveSection.title.Text = MelmeNex.Properties.Resources.FolderString + ": " + mainWindow.adminSettings.remoteAdminFolderLocalFolder; 
             LocalDriveSection.OnwardArrow.Visibility = Visibility.Visible;
             LocalDriveSection.hitButton.Click += new RoutedEventHandler(OnLocalFolderSelection);
 
@@ -92,7 +92,7 @@ namespace MelmeNex.Dialogs
                                              MelmeNex.Properties.Resources.LocalString);
             // On means server share and off means local folder, matching the Server/Local label
             // order passed above.
-            useLocalDriveSwitch.SetSwitch(mo.adminSettings.remoteAdminUseNetworkFolder);
+            useLocalDriveSwitch.SetSwitch(mainWindow.adminSettings.remoteAdminUseNetworkFolder);
         }
 
         /// <summary>
@@ -199,7 +199,7 @@ namespace MelmeNex.Dialogs
         /// </summary>
         private void OnOkClick(object sender, RoutedEventArgs e)
         {
-            var mo = (MainWindow)Application.Current.MainWindow;
+            var mainWindow = (MainWindow)Application.Current.MainWindow;
 
 
             if (bUseLAN == false)
@@ -220,16 +220,16 @@ namespace MelmeNex.Dialogs
                         return;
                     }
 
-                    mo.adminSettings.remoteAdminNetworkFolderServerName = Server.tBox.Text;
-                    mo.adminSettings.remoteAdminNetworkFolderSubFolderName = ServerDirectory.tBox.Text;
-                    mo.adminSettings.remoteAdminFolderCredenatialsName = UserServerName.tBox.Text;
+                    mainWindow.adminSettings.remoteAdminNetworkFolderServerName = Server.tBox.Text;
+                    mainWindow.adminSettings.remoteAdminNetworkFolderSubFolderName = ServerDirectory.tBox.Text;
+                    mainWindow.adminSettings.remoteAdminFolderCredenatialsName = UserServerName.tBox.Text;
                     // The password is stored through SecString.Encrypt, the same form the
                     // constructor reads back with Decrypt.
-                    mo.adminSettings.remoteAdminFolderCredentialsPasswordSec = SecString.Encrypt(UserServerPassword.tBox.Password);
-                    mo.adminSettings.remoteAdminFolderCredentialsFolderDomain = Domain.tBox.Text;
+                    mainWindow.adminSettings.remoteAdminFolderCredentialsPasswordSec = SecString.Encrypt(UserServerPassword.tBox.Password);
+                    mainWindow.adminSettings.remoteAdminFolderCredentialsFolderDomain = Domain.tBox.Text;
 
-                    mo.adminSettings.remoteAdminIsLAN = false;
-                    mo.adminSettings.remoteAdminUseNetworkFolder = true;
+                    mainWindow.adminSettings.remoteAdminIsLAN = false;
+                    mainWindow.adminSettings.remoteAdminUseNetworkFolder = true;
                 }
                 else
                 {
@@ -239,14 +239,14 @@ namespace MelmeNex.Dialogs
                         return;
                     }
 
-                    mo.adminSettings.remoteAdminIsLAN = false;
-                    mo.adminSettings.remoteAdminUseNetworkFolder = false;
-                    mo.adminSettings.remoteAdminFolderLocalFolder = remoteServerLocalFolder;
+                    mainWindow.adminSettings.remoteAdminIsLAN = false;
+                    mainWindow.adminSettings.remoteAdminUseNetworkFolder = false;
+                    mainWindow.adminSettings.remoteAdminFolderLocalFolder = remoteServerLocalFolder;
                 }
             }
             else
             {
-                mo.adminSettings.remoteAdminIsLAN = true;
+                mainWindow.adminSettings.remoteAdminIsLAN = true;
             }
 
             DialogResult = true;
