@@ -161,8 +161,7 @@ namespace MelmeNex
                 // ends up as "srv\scans".
                 if (folder.StartsWith("/") || folder.StartsWith("\\"))
                 {
-                    string folder_path = folder.Remove(0, 1);
-                    return GetServerPath(server, folder_path);
+                    return GetServerPath(server, folder.Remove(0, 1));
                 }
                 else server_path = server + folder;
             }
@@ -183,8 +182,7 @@ namespace MelmeNex
             for (int c = 0; c < users.usersList.Count; c++)
             {                
                 // Compares by reference so the user being edited does not clash with its own name.
-                // The cast to object keeps any == overload on User from being used.
-                if((object)user != (object)users.usersList[c])//obj compare
+                if(user != users.usersList[c])
                 {
                     if (user.name == users.usersList[c].name)
                     {
@@ -295,7 +293,7 @@ namespace MelmeNex
         public bool IsValidEmailPort(int port)
         {
             var valid = false;
-            if (port > 0 && port <= 65535) valid = true; ;
+            if (port > 0 && port <= 65535) valid = true;
             return valid;
         }
         #endregion

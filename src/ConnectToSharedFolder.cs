@@ -99,40 +99,33 @@ namespace MelmeNex
         /// </summary>
         public static string GetServerPath(string server, string folder)
         {
-            string serverPath = "";
             if (server.EndsWith(@"/") == true || server.EndsWith(@"\") == true)
             {
                 if (folder.StartsWith(@"/") == true || folder.StartsWith(@"\") == true)
                 {
                     // Drops one leading separator and recurses until the folder starts with none.
-                    string folder2 = folder.Remove(0, 1);
-                    return GetServerPath(server, folder2);
+                    return GetServerPath(server, folder.Remove(0, 1));
                 }
                 else
                 {
-                    serverPath = server + folder;
-                    return serverPath;
+                    return server + folder;
                 }
             }
             else
             {
                 if (folder.StartsWith(@"/") == true || folder.StartsWith(@"\") == true)
                 {
-                    serverPath = server + folder;
-                    return serverPath;
+                    return server + folder;
                 }
                 else
                 {
                     if (folder != "")
                     {
-                        server += (@"\");
-                        serverPath = server + folder;
-                        return serverPath;
+                        return server + @"\" + folder;
                     }
                     else
                     {
-                        serverPath = server;
-                        return serverPath;
+                        return server;
                     }
                 }
             }
@@ -239,7 +232,7 @@ namespace MelmeNex
             try
             {
                 // Force closes the connection even with open files. The result is ignored.
-                var result = ConnectToSharedFolder.WNetCancelConnection2W(netName, 0, true);
+                ConnectToSharedFolder.WNetCancelConnection2W(netName, 0, true);
             }
             catch 
             { 

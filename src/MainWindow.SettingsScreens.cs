@@ -30,7 +30,6 @@ namespace MelmeNex
             List<Preset> lpreset = new List<Preset>();
             var thisbutton = GetMenuSelectionFromButton(sender);
             PresetType preType = PresetType.COPY_PRESET;
-            string stringParam = MelmeNex.Properties.Resources.CopyPresetsString;
             bool deleteStrip = false;
 
             // thisbutton is dereferenced here, before the null check below.
@@ -45,19 +44,15 @@ namespace MelmeNex
                 {
                     case "COPY":
                         preType = PresetType.COPY_PRESET;
-                        stringParam = MelmeNex.Properties.Resources.CopyPresetsString;
                         break;
                     case "SCAN":
                         preType = PresetType.SCAN_PRESET;
-                        stringParam = MelmeNex.Properties.Resources.ScanPresetsString;
                         break;
                     case "ARCHIVE":
                         preType = PresetType.COPY_AND_ARCHIVE_PRESET;
-                        stringParam = MelmeNex.Properties.Resources.CopyandArchivePresetsString;
                         break;
                     case "LONGSCAN":
                         preType = PresetType.LONG_SCAN_PRESET;
-                        stringParam = MelmeNex.Properties.Resources.LongScanPresetsString;
                         break;
                 }
             }
@@ -112,7 +107,6 @@ namespace MelmeNex
                     thisMS.dataTextStr = thisbutton.dataTextStr;
                     thisMS.dataTextStr2 = thisbutton.dataTextStr2;
                     thisMS.OnwardArrow.Visibility = Visibility.Visible;
-                    thisMS.dataTextStr = thisbutton.dataTextStr;
                     // Each row gets OnStackItemSelected plus one mode handler, so the two run in
                     // the order they were attached on every click. NEW attaches no mode handler,
                     // so its rows only take part in stack selection.
@@ -190,7 +184,6 @@ namespace MelmeNex
         {
             PresetType pretype = PresetType.COPY_PRESET;
             var thisbutton = GetMenuSelectionFromButton(sender);
-            string stringParam = MelmeNex.Properties.Resources.CopyPresetsString;
 
             if (thisbutton != null)
             {
@@ -257,12 +250,7 @@ namespace MelmeNex
             var isDisplayed = new MenuSelectionSwitch();
             isDisplayed.SetTitleText(MelmeNex.Properties.Resources.DisplayString + ": ", MaxSwitchTextSize, true, true);
             isDisplayed.hitButton.Click += new RoutedEventHandler(OnSetPresetDisplayed);
-            bool value = false;
-            if(settingsViewData.currentEditPreset.presetDisplayed)
-            {
-                value = true;
-            }
-            isDisplayed.SetSwitch(value);
+            isDisplayed.SetSwitch(settingsViewData.currentEditPreset.presetDisplayed);
             thisMenu.scrollerPanel.Children.Add(isDisplayed);
 
             var globalUserPreset = new MenuSelection();
@@ -551,19 +539,15 @@ namespace MelmeNex
 
             autoUpdateSwitch = new MenuSelectionSwitch();
             autoUpdateSwitch.title.Text = MelmeNex.Properties.Resources.AutoSystemUpdatesString + ": ";
-            bool value = false;
-            value = IsAutoImageUpdateOn();
-            autoUpdateSwitch.SetSwitch(value);
+            bool imageUpdatesOn = IsAutoImageUpdateOn();
+            autoUpdateSwitch.SetSwitch(imageUpdatesOn);
             autoUpdateSwitch.hitButton.Click += new RoutedEventHandler(OnAutoUpdateSwitch);
             thisMenu.scrollerPanel.Children.Add(autoUpdateSwitch);
 
             autoSecurityUpdatesSwitch = new MenuSelectionSwitch();
             autoSecurityUpdatesSwitch.title.Text = MelmeNex.Properties.Resources.AutomaticSecurityUpdatesString + ": ";
-            bool value2 = false;
-
-            value2 = IsAutoSecurityUpdatesOn();
-            autoSecurityUpdatesSwitch.SetSwitch(value2);
-            if (value)
+            autoSecurityUpdatesSwitch.SetSwitch(IsAutoSecurityUpdatesOn());
+            if (imageUpdatesOn)
             {
                 autoSecurityUpdatesSwitch.IsEnabled = false;
                 autoSecurityUpdatesSwitch.onSwitchVB.Visibility = Visibility.Hidden;

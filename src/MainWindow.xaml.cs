@@ -83,13 +83,8 @@ namespace MelmeNex
             string language = "en-US";
             try
             {
-                bool present = false;
                 AdminAppSettings tempAdminSettings = ReadAdminSettings(GetSettingFileName());
                 if(tempAdminSettings != null && tempAdminSettings.language != null)
-                {
-                    present = true;
-                }
-                if (present)
                 {
                     language = tempAdminSettings.language;
                 }

@@ -188,8 +188,7 @@ namespace MelmeNex
             {
                 for (int i = 0; i < copyFrom.displayOffUserList.Count(); i++)
                 {
-                    string thisname = copyFrom.displayOffUserList[i];
-                    this.displayOffUserList.Add(thisname);
+                    this.displayOffUserList.Add(copyFrom.displayOffUserList[i]);
                 }
 
             }
@@ -198,8 +197,7 @@ namespace MelmeNex
             {
                 for (int i = 0; i < copyFrom.favouriteList.Count(); i++)
                 {
-                    string thisname = copyFrom.favouriteList[i];
-                    this.favouriteList.Add(thisname);
+                    this.favouriteList.Add(copyFrom.favouriteList[i]);
                 }
 
             }

@@ -31,7 +31,6 @@ namespace MelmeNex.Controls
         public MenuSelectionSwitch()
         {
             InitializeComponent();
-            App m_App = (App)Application.Current;
             TitleVBox.Width = 320 ;
         }
 
@@ -47,8 +46,7 @@ namespace MelmeNex.Controls
 
         private void OnChangeLanguage()
         {
-            App m_App = (App)System.Windows.Application.Current;
-            this.setting.Text = m_App.BooltoOnOffStr(onSwitch.on);
+            this.setting.Text = pApp.BooltoOnOffStr(onSwitch.on);
         }
 
         public void SetSwitch(bool on)
@@ -160,8 +158,6 @@ namespace MelmeNex.Controls
 
         public void Init(string titlestr, bool on)
         {
-            App m_App = (App)Application.Current;
-
             this.onSwitch.SetSwitch(on);
 
             // Init appends ": " to the title; SetTitleText called later overwrites it without one.
@@ -172,8 +168,6 @@ namespace MelmeNex.Controls
 
         private void hitButton_Click(object sender, RoutedEventArgs e)
         {
-            App m_App = (App)Application.Current;
-
             //setup indicators
             this.onSwitch.SetSwitch(!this.onSwitch.on);
 

@@ -22,8 +22,6 @@ namespace MelmeNex.Controls
         {
             InitializeComponent();
 
-            double indicatorExpandWidth = this.indicatorRect.Width;
-
             // The +/- buttons move by sliderStep, which is 0 until SetMaxMinStep runs.
             this.leftButton.Click += OnLeftBotton;
             this.rightButton.Click += OnRightButton;

@@ -1,6 +1,5 @@
 using System.Windows;
 using MelmeNex.Properties;
-using System.Xml.Serialization;
 
 namespace MelmeNex.Dialogs
 {
@@ -73,20 +72,15 @@ namespace MelmeNex.Dialogs
                 // Any save failure is swallowed and the dialog still reports success.
                 try
                 {
-                    XmlSerializer serializer = new XmlSerializer(typeof(KeyOperatorInformation));
-
-                    if (serializer != null)
+                    KeyOperatorInformation info = new KeyOperatorInformation();
+                    if (info != null)
                     {
-                        KeyOperatorInformation info = new KeyOperatorInformation();
-                        if (info != null)
-                        {
-                            info.keyOperatorName = this.NameEdit.tBox.Text;
-                            info.phoneNumber = this.PhoneEdit.tBox.Text;
-                            info.email = this.EmailEdit.tBox.Text;
-                            info.systemIdentifierStr = this.SystemNameEdit.tBox.Text;
-                            info.systemLocation = this.LocationEdit.tBox.Text;
-                            app.SaveKeyOperatorInformation(info);
-                        }
+                        info.keyOperatorName = this.NameEdit.tBox.Text;
+                        info.phoneNumber = this.PhoneEdit.tBox.Text;
+                        info.email = this.EmailEdit.tBox.Text;
+                        info.systemIdentifierStr = this.SystemNameEdit.tBox.Text;
+                        info.systemLocation = this.LocationEdit.tBox.Text;
+                        app.SaveKeyOperatorInformation(info);
                     }
                 }
                 catch

@@ -58,7 +58,6 @@ namespace MelmeNex.Dialogs
                                 // open and shows no message.
                                 if (ss.noOfUsers > 0)
                                 {
-                                    Users users = new Users();
                                     foreach (User u in ss.userList)
                                     {
                                         if ((LevelType)u.userLevel == MFPAdminInterface.LevelType.Administrator)

@@ -62,8 +62,7 @@ namespace MelmeNex.Dialogs
                 OnOkButton(sender, e);
                 return;
             }
-            var nameHasNonSpace = NameHasNonSpaceCharacter();
-            if (string.IsNullOrEmpty(this.AdminNameControl.tBox.Text) || !nameHasNonSpace)
+            if (string.IsNullOrEmpty(this.AdminNameControl.tBox.Text) || !NameHasNonSpaceCharacter())
             {
                 errorText.Text = Properties.Resources.NameCannotBeEmptyString;
                 return;
@@ -134,8 +133,7 @@ namespace MelmeNex.Dialogs
         /// </summary>
         private void OnOkButton(object sender, RoutedEventArgs e)
         {
-            var nameHasNonSpace = NameHasNonSpaceCharacter();
-            if (string.IsNullOrEmpty(this.AdminNameControl.tBox.Text) || !nameHasNonSpace)
+            if (string.IsNullOrEmpty(this.AdminNameControl.tBox.Text) || !NameHasNonSpaceCharacter())
             {
                 errorText.Text = Properties.Resources.NameCannotBeEmptyString;
                 return;

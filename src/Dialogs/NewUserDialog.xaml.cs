@@ -406,7 +406,6 @@ namespace MelmeNex.Dialogs
         /// </summary>
         private bool OnShowSelectFolder()
         {
-            App app = (App)Application.Current;
             // Configure folder browser dialog box
             System.Windows.Forms.FolderBrowserDialog dlg = new System.Windows.Forms.FolderBrowserDialog();
             // Show folder browser dialog box
@@ -488,9 +487,7 @@ namespace MelmeNex.Dialogs
             }
             else
             {
-                // This local hides the errorText TextBlock, so the UI field is reached through
-                // this.errorText.
-                string errorText = " ";
+                string errorMessage = " ";
                 App app = (App)Application.Current;
                 if (editUser == null) //New User
                 {
@@ -506,9 +503,9 @@ namespace MelmeNex.Dialogs
                         u.userLevel = UserLevel.User;
                     }
 
-                    if (!app.CheckNewUserDetailsOk(u, ref errorText))
+                    if (!app.CheckNewUserDetailsOk(u, ref errorMessage))
                     {
-                        this.errorText.Text = errorText;
+                        this.errorText.Text = errorMessage;
                         return;
                     }
                     else
@@ -570,14 +567,14 @@ namespace MelmeNex.Dialogs
                         editUser.pass = null;
                     }
                   
-                    if (!app.CheckEditUserOk(editUser, ref errorText))
+                    if (!app.CheckEditUserOk(editUser, ref errorMessage))
                     {
                         editUser.userLevel = originalUserDetails.userLevel;
                         editUser.name = originalUserDetails.name;
                         editUser.pin = originalUserDetails.pin;
                         editUser.sPass = originalUserDetails.sPass;
                         editUser.pass = originalUserDetails.pass;
-                        this.errorText.Text = errorText;
+                        this.errorText.Text = errorMessage;
                         return;
                     }
                     else
