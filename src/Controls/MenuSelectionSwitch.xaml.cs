@@ -6,15 +6,11 @@ using System.Windows.Media;
 namespace MelmeNex.Controls
 {
     /// <summary>
-    /// Interaction logic for MenuSelectionSwitch.xaml
+    /// A row that shows a title and an on/off setting text next to a SettingSwitch; the whole row
+    /// is one transparent hit button that toggles it.
     /// </summary>
-
     public partial class MenuSelectionSwitch : UserControl
     {
-        /// <summary>
-        /// A row that shows a title and an on/off setting text next to a SettingSwitch; the whole
-        /// row is one transparent hit button that toggles it.
-        /// </summary>
         private App pApp = (App)System.Windows.Application.Current;
 
         /// <summary>

@@ -8,10 +8,10 @@ namespace MelmeNex.Dialogs
     /// </summary>
     public partial class KeyOperatorDialog : Window
     {
+        App app = (App)Application.Current;
         /// <summary>
         /// Read-only mode locks all five fields and hides Cancel, so OK is the only way to close.
         /// </summary>
-        App app = (App)Application.Current;
         private bool readOnly;
         public KeyOperatorDialog(bool bReadOnly)
         {
