@@ -141,9 +141,9 @@ namespace MelmeNex
             // factory presets gets the "no presets" text instead of an empty panel.
             if (thisMenu.scrollerPanel.Children.Count == 0)
             {
-                var TBlock = new MenuTextBlock();
-                TBlock.TBlock.Text = MelmeNex.Properties.Resources.NoPresetsString;
-                thisMenu.scrollerPanel.Children.Add(TBlock);
+                var noPresetsText = new MenuTextBlock();
+                noPresetsText.TBlock.Text = MelmeNex.Properties.Resources.NoPresetsString;
+                thisMenu.scrollerPanel.Children.Add(noPresetsText);
             }
 
             SlideLeft(menu4);
@@ -469,11 +469,11 @@ namespace MelmeNex
             // The privileges entry is shown only when user accounts are turned off.
             if (!pApp.appSettings.UsersActive)
             {
-                var noUserPrev = new MenuSelection();
-                noUserPrev.title.Text = MelmeNex.Properties.Resources.PrivilegesSting;
-                noUserPrev.OnwardArrow.Visibility = Visibility.Visible;
-                noUserPrev.hitButton.Click += new RoutedEventHandler(OnNoUsersPrivileges);
-                thisMenu.scrollerPanel.Children.Add(noUserPrev);
+                var noUserPrivileges = new MenuSelection();
+                noUserPrivileges.title.Text = MelmeNex.Properties.Resources.PrivilegesSting;
+                noUserPrivileges.OnwardArrow.Visibility = Visibility.Visible;
+                noUserPrivileges.hitButton.Click += new RoutedEventHandler(OnNoUsersPrivileges);
+                thisMenu.scrollerPanel.Children.Add(noUserPrivileges);
             }
 
             var usersMS = new MenuSelection();
